@@ -1,0 +1,81 @@
+using UnityEngine;
+using System.Linq;
+using BRIRENIX.UI_UserInterface.UI4000_Visualizers;
+using UnityEngine.UI;
+using Syvadex.i18n;
+using TMPro;
+
+namespace BRIRENIX {
+	public class APP3050_ElectricityView : MonoBehaviour {
+
+		public APP3040_EMTAppModel model;
+
+		public UI4021_ElectricityVisualizer ElectricityVisualizer;
+
+		public RectTransform Viewport;
+		public RectTransform Content;
+		public Scrollbar Scrollbar;
+
+		public SyvadexI18nText i18n_unit;
+		public TextMeshProUGUI txt_meterId;
+		public SyvadexI18nTextFromIdentifier i18n_meterName;
+		
+
+		void OnEnable() {
+
+			E1010_Events.OnNewEMTData.Register(RefreshView);
+
+			RefreshView(model.currentEmtInstance);
+		}
+
+		private void OnDisable() {
+
+			E1010_Events.OnNewEMTData.Unregister(RefreshView);
+		}
+
+		/// <summary>
+		/// Data events for other EMT tiles are ignored.
+		/// </summary>
+		private void RefreshView(T20231_EMTStage1to5TileInstance _emt) {
+
+			if(_emt != model.currentEmtInstance) {
+				return;
+			}
+
+			C3065_DayPackageData temp = model.currentEmtInstance.GetOnDemandLogData(model.currentEmtInstance.LastDayData);
+
+			if(temp == null) {
+				return;
+			}
+
+			i18n_meterName.SetIdentifier(temp.meterTileInstance.tile.i18n_NameID);
+			txt_meterId.text = temp.meterTileInstance.meterDisplayID;
+
+			i18n_unit.SetSectionAndLine(temp.meterTileInstance.meterTile.UnitReference);
+
+			// A fresh data set drops readings from a previously shown meter.
+			ElectricityVisualizer.dataSet = new CP.ProChart.ChartData2D();
+
+			for(int i = 0; i < temp.meterReadings.Count; i++) {
+				ElectricityVisualizer.dataSet[0, i] = (float)temp.meterReadings.Values[i].TotalMeterReading;
+			}
+
+			ElectricityVisualizer.UpdateLabels();
+						
+			// Each reading takes a point plus a gap, so 2n-1 slots; for example 4 readings against
+			// 2 visible points give 7/3, about 2.33.
+			int expectedCount = 2 * (temp.meterReadings.Count) - 1;
+			int visibleCount = 2 * ElectricityVisualizer.Points - 1;
+
+			float visibleRatio = (float)expectedCount / visibleCount;
+
+			// Scrolls toward the newest reading, mapping the scaled data width between viewport
+			// and content width.
+			Scrollbar.value = Mathf.InverseLerp(Viewport.rect.width, Content.rect.width, visibleRatio * Content.rect.width);
+
+		}
+
+
+
+	}
+}

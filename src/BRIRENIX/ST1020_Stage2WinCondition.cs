@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace BRIRENIX
+{
+    public class ST1020_Stage2WinCondition : ST1010_MissionWinCondition
+    {
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            E1010_Events.Stage2Done.Register(Stage3AllPopUpsDone);
+        }
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            E1010_Events.Stage2Done.Unregister(Stage3AllPopUpsDone);
+        }
+
+        /// <summary>
+        /// Re-checks the missions when the Stage2Done event fires, not only when the mission log
+        /// updates.
+        /// </summary>
+        private void Stage3AllPopUpsDone()
+        {
+            CheckWinState();
+        }
+
+        protected override void OnStageDone()
+        
+        {
+            E1010_Events.OnStageDone.Invoke();
+        }
+    }
+}
