@@ -33,11 +33,12 @@ namespace BRIRENIX
         /// <summary>
         /// Calls the SendPackage method with the pre-initialized package.
         /// </summary>
-        public void SendPackage(C2010_Connection _connection, GameObject _packageView, Action<C2010_Connection, GameObject> _Callback, C3061_PackageData _packageData, float _waitBeforeStart = 0f, bool _reversed = false)
+        /// <param name="finish">The closing package of an exchange: it travels back from the target to the start.</param>
+        public void SendPackage(C2010_Connection _connection, GameObject _packageView, Action<C2010_Connection, GameObject> _Callback, C3061_PackageData _packageData = null, float _waitBeforeStart = 0f, bool _reversed = false, bool finish = false)
         {
             // The view is passed in, so createdPackage is false and arrival neither destroys it
             // nor plays its disappear animation; the caller owns it.
-            C3051_Package package = CreatePackage(_connection, _packageView, _Callback, _waitBeforeStart, _reversed, false, _packageData);
+            C3051_Package package = CreatePackage(_connection, _packageView, _Callback, _waitBeforeStart, _reversed || finish, false, _packageData);
             DispatchPackage(package);
         }
 
@@ -45,7 +46,7 @@ namespace BRIRENIX
         /// Creates and immediately sends a new package between the two locations. The package will be instantiated using the given prefab.
         /// </summary>
         /// <param name="_preferedStartObject">The preferred start position of the newly created package. Needs to be one of the 2 endpoints of the connection.</param>
-        public void CreateAndSendPackage(C2010_Connection _connection, GameObject _packagePrefab, Action<C2010_Connection, GameObject> _Callback, T2020_ObjectTileInstance _preferedStartObject, C3061_PackageData _packageData, float _waitBeforeStart = 0f)
+        public void CreateAndSendPackage(C2010_Connection _connection, GameObject _packagePrefab, Action<C2010_Connection, GameObject> _Callback, T2020_ObjectTileInstance _preferedStartObject, C3061_PackageData _packageData = null, float _waitBeforeStart = 0f)
         {
             //Start position should be the oposite if the default value if we wish to send a data message instead of a key. 
             bool isDataMessage = _connection.StartObject != _preferedStartObject;

@@ -1,4 +1,3 @@
-using SC1020_SmoothCoroutine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -79,6 +79,9 @@ namespace BRIRENIX
 		//Open GW-App with config options
 		public void ShowGWAConfiguration(C2010_Connection _connection) {
 
+			// C4042 passes null when no SMGW–GWA link waits for its configuration.
+			if(_connection == null) { return; }
+
 			T2025_GWATileInstance gwaInstance = null;
 
 			// The gateway may sit at either end of the connection, so the target is tried before
@@ -145,6 +148,17 @@ namespace BRIRENIX
 			ChangeView(DoneSendSettingsView);
 		}
 
+		/// <summary>
+		/// Send button of the configuration screen: sends on the stored configuration connection
+		/// if it still exists.
+		/// </summary>
+		public void SendConfig() {
+			C2010_Connection connection = model.currentConfigConnectionID == null ? null : C1010_ConnectionManager.instance.GetConnection(model.currentConfigConnectionID);
+			if(connection != null) {
+				E1010_Events.SendGWAConfiguration.Invoke(connection);
+			}
+		}
+
 
 
 		public void ShowStartWakeUpView() {
@@ -172,12 +186,12 @@ namespace BRIRENIX
 
 		public void SendWakeUp() {
 			ChangeView(sendWakeUpView);
-			APP1020_ApplicationEvents.OnSendSMGWWakeUp();
+			APP1020_ApplicationEvents.OnSendSMGWWakeUp.Invoke();
 		}
 
 		public void SendTAF7() {
 			ChangeView(sendTAF7View);
-			APP1020_ApplicationEvents.OnSendTAF7();
+			APP1020_ApplicationEvents.OnSendTAF7.Invoke();
 		}
 
 		public void CloseConnection() {

@@ -70,7 +70,7 @@ namespace BRIRENIX {
 		}
 
 		private void OnDisable() {
-			APP1020_ApplicationEvents.OnCloseControlSetting();
+			APP1020_ApplicationEvents.OnCloseControlSetting.Invoke();
 
 			pvToggle.onValueChanged.RemoveListener(SetPV);
 			chargerStepper.onNumberChanged -= SetStepper;
@@ -89,7 +89,7 @@ namespace BRIRENIX {
 			pvStartValue = pvToggle.isOn;
 			chargingStartValue = chargerStepper.number;
 
-			APP1020_ApplicationEvents.OnSendControlSettings(pv_changed, charger_changed, pvToggle.isOn, chargerStepper.number, chargerStepper.maxNumber);
+			APP1020_ApplicationEvents.OnSendControlSettings.Invoke(pv_changed, charger_changed, pvToggle.isOn, chargerStepper.number, chargerStepper.maxNumber);
 
 			CheckButtonState();
 		}

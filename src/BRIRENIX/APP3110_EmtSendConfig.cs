@@ -17,7 +17,7 @@ namespace BRIRENIX {
 		/// </summary>
 		public void SendConfig() {
 
-			C2010_Connection connection = C1010_ConnectionManager.instance.GetConnection(model.currentConfigConnectionID);
+			C2010_Connection connection = model.currentConfigConnectionID == null ? null : C1010_ConnectionManager.instance.GetConnection(model.currentConfigConnectionID);
 
 			// The connection may have closed since the screen opened; then nothing is sent.
 			if(connection == null) {
@@ -25,7 +25,7 @@ namespace BRIRENIX {
 			}
 
 
-			E1010_Events.SendEMTConfiguration(connection);
+			E1010_Events.SendEMTConfiguration.Invoke(connection);
 
 			T2025_GWATileInstance gwaInstance = null;
 

@@ -9,7 +9,7 @@ namespace BRIRENIX {
 			// whether the EMT app is shown.
 			APP3010_EmtAppView.isActive = true;
 
-			E1010_Events.EMTAppOpened();
+			E1010_Events.EMTAppOpened.Invoke();
 
 		}
 
@@ -18,7 +18,7 @@ namespace BRIRENIX {
 			APP3010_EmtAppView.isActive = false;
 
 
-			E1010_Events.EMTAppClosed();
+			E1010_Events.EMTAppClosed.Invoke();
 
 		}
 	}

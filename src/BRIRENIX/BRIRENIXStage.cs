@@ -2,9 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using Syvadex.Collections;
-using Syvadex.ValueComponents;
-using NaughtyAttributes;
 using UnityEngine;
 
 #endregion

@@ -205,7 +205,7 @@ namespace BRIRENIX {
             return GetConnectionDefinitionID(_start, _target) != null;
         }
 
-        public T1010_ConnectionTile GetNetworkTile(T1020_ObjectTile _start, T1020_ObjectTile _target, bool _isUnfinished, bool _isError) {
+        public T1010_ConnectionTile GetNetworkTile(T1020_ObjectTile _start, T1020_ObjectTile _target, bool _isUnfinished = false, bool _isError = false) {
             return GetConnectionDefinition(_start, _target)?.GetNetworkTile(_isUnfinished, _isError);
         }
 
@@ -256,7 +256,7 @@ namespace BRIRENIX {
         /// <summary>
         /// Unfinished takes priority over error.
         /// </summary>
-        public T1010_ConnectionTile GetNetworkTile(bool _isUnfinished, bool _isError) {
+        public T1010_ConnectionTile GetNetworkTile(bool _isUnfinished = false, bool _isError = false) {
             if (_isUnfinished) {
                 return networkTileUnfinished;
             }

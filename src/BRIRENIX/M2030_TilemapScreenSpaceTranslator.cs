@@ -39,7 +39,7 @@ namespace BRIRENIX
     
         public Vector2 WorldToUISpace(Vector3 _worldPos)
         {
-            return TileMapUtilities.CalculateWorldSpaceCanvasPosition(_worldPos, M2010_TilemapKeeper.GetPositionTilemap(), scaler.referenceResolution);
+            return U1000_TilemapUtilities.CalculateWorldSpaceCanvasPosition(_worldPos, M2010_TilemapKeeper.GetPositionTilemap(), scaler.referenceResolution);
 
         }
     

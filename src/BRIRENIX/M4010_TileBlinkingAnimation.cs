@@ -36,7 +36,7 @@ namespace BRIRENIX
         void CheckTile(Vector3Int _tilePos)
         {
             Tilemap[] maps = {M2010_TilemapKeeper.instance.GetConnectionTilemap (), M2010_TilemapKeeper.instance.GetObjectTilemap ()};
-            bool free = TileMapUtilities.cellIsFree (_tilePos, maps);
+            bool free = U1000_TilemapUtilities.cellIsFree (_tilePos, maps);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using Doozy.Engine;
 using DG.Tweening;
-using Syvadex.CommonUnityEvents;
 using UnityEngine;
 
 namespace BRIRENIX

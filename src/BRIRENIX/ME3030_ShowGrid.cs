@@ -1,4 +1,3 @@
-using Syvadex.CommonUnityEvents;
 using UnityEngine;
 using UnityEngine.Events;
 

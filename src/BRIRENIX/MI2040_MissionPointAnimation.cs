@@ -50,7 +50,7 @@ namespace BRIRENIX
         {
             // Converts a world position to a canvas position against the reference resolution of
             // the canvas scaler.
-            return TileMapUtilities.CalculateWorldSpaceCanvasPosition(_position, M2010_TilemapKeeper.GetPositionTilemap(),
+            return U1000_TilemapUtilities.CalculateWorldSpaceCanvasPosition(_position, M2010_TilemapKeeper.GetPositionTilemap(),
                 scaler.referenceResolution);
         }
     

@@ -1,4 +1,3 @@
-using Syvadex.Configs;
 using Syvadex.i18n;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syvadex.Pool;
 using UnityEngine;
 using UnityEngine.Tilemaps;
 

@@ -118,13 +118,13 @@ namespace BRIRENIX
 
             if (orientator != null)
             {
-                // LEFT counts as "not set" here, so an explicit LEFT preference or force is never
-                // passed to the orientator.
-                if (_popUp.preferredOrientation != P1021_Orientation.LEFT)
+                // None counts as "not set" here, so only a chosen preference or force is passed
+                // to the orientator.
+                if (_popUp.preferredOrientation != P1021_Orientation.None)
                 {
                     orientator.PreferOrientation(_popUp.preferredOrientation);
                 }
-                if (_popUp.forceOrientation != P1021_Orientation.LEFT)
+                if (_popUp.forceOrientation != P1021_Orientation.None)
                 {
                     orientator.ForceOrientation(_popUp.forceOrientation);
                 }

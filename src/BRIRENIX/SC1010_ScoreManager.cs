@@ -246,7 +246,7 @@ namespace BRIRENIX
         public Vector2 GetScreenPositionFromCanvas(Vector3 _position )
         {
             
-            return TileMapUtilities.CalculateWorldSpaceCanvasPosition(_position,M2010_TilemapKeeper.GetPositionTilemap() ,    scaler.referenceResolution);
+            return U1000_TilemapUtilities.CalculateWorldSpaceCanvasPosition(_position,M2010_TilemapKeeper.GetPositionTilemap() ,    scaler.referenceResolution);
         }
 
         public void Reset()

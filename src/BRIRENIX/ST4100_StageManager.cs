@@ -3,13 +3,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Syvadex.Collections;
-using Syvadex.DoozyCustom;
-using Syvadex.Extensions;
-using Syvadex.UnityEditor;
-using Syvadex.ValueComponents;
-using NaughtyAttributes;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 #endregion

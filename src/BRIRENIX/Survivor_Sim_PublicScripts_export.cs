@@ -341,6 +341,19 @@ namespace BRIRENIX {
 			return new Vector2(_canvasPosition.x * Screen.width - Screen.width * 0.5f, _canvasPosition.y * Screen.height - Screen.height * 0.5f);
 		}
 
+		/// <summary>
+		/// Canvas position at the CanvasScaler's reference resolution, (0,0) at the centre:
+		/// viewport (0.75, 0.5) with 1920x1080 gives (480, 0).
+		/// </summary>
+		public static Vector2 CalculateWorldSpaceCanvasPosition(Vector3 worldPos, Tilemap map, Vector2 referenceResolution) {
+			Vector2 _viewportPosition = Camera.main.WorldToViewportPoint(worldPos);
+			return new Vector2((_viewportPosition.x - 0.5f) * referenceResolution.x, (_viewportPosition.y - 0.5f) * referenceResolution.y);
+		}
+
+		public static Vector2 CalculateTileCanvasPosition(Vector3Int cell, Tilemap map, Vector2 referenceResolution) {
+			return CalculateWorldSpaceCanvasPosition(map.CellToWorld(cell), map, referenceResolution);
+		}
+
 		public static Vector3 GetWorldSpaceCenter(Vector3Int _cell1, Vector3Int _cell2, Tilemap _tilemap) {
 			Vector3 _worldCell1 = _tilemap.CellToWorld(_cell1);
 			Vector3 _worldCell2 = _tilemap.CellToWorld(_cell2);

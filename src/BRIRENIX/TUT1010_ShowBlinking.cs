@@ -1,7 +1,6 @@
 #region NameSpaces
 
 using System;
-using Syvadex.Extensions;
 using UnityEngine;
 using UnityEngine.Tilemaps;
 using UnityEngine.UI;

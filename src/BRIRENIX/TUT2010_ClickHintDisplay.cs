@@ -47,7 +47,7 @@ namespace BRIRENIX
         {
             // Converts the cell to a canvas position at the scaler reference resolution; camera
             // changes call this again with the stored cell.
-            ClickAnimatorTransform.anchoredPosition = TileMapUtilities.CalculateTileCanvasPosition(position,
+            ClickAnimatorTransform.anchoredPosition = U1000_TilemapUtilities.CalculateTileCanvasPosition(position,
                 M2010_TilemapKeeper.GetPositionTilemap(), scaler.referenceResolution);
         }
 

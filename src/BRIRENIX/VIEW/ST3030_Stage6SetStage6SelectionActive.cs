@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 using Syvadex;
-using Syvadex.UnityExtensions;
 
 namespace BRIRENIX.VIEW
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using DG.Tweening;
 
 using Syvadex;
-using Syvadex.UnityExtensions;
 
 namespace BRIRENIX.VIEW
 {

@@ -135,12 +135,12 @@ namespace Syvadex.PATTERNS
         }
 
         /// <summary>
-        /// Returns every created component, including ones already free, which then appear twice in
-        /// the free list.
+        /// Returns every created component that is not already free, so none appears twice in the
+        /// free list.
         /// </summary>
         public void PutAllBack(bool _removeFromParent = false, bool _deactivateGameobject = true)
         {
-            foreach (T toBePutBack in createdComponents)
+            foreach (T toBePutBack in createdComponents.Except(poolComponents).ToList())
             {
                 PutPoolComponentBack(toBePutBack, _removeFromParent, _deactivateGameobject);
             }

@@ -1,0 +1,30 @@
+// Stand-in for Unity's UnityEngine.Tilemaps TileBase, Tile and TileData (plain replacement for the engine; not Unity's code).
+namespace UnityEngine.Tilemaps
+{
+    public struct TileData
+    {
+        public Sprite sprite;
+        public Color color;
+    }
+
+    public abstract class TileBase : ScriptableObject
+    {
+        public virtual void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData) { }
+        public virtual void RefreshTile(Vector3Int position, ITilemap tilemap) => tilemap.RefreshTile(position);
+    }
+
+    public class Tile : TileBase
+    {
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Color m_Color = Color.white;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Color color { get => m_Color; set => m_Color = value; }
+
+        public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
+        {
+            tileData.sprite = m_Sprite;
+            tileData.color = m_Color;
+        }
+    }
+}
