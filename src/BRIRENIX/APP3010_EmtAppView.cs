@@ -82,6 +82,15 @@ namespace BRIRENIX
             }
         }
 
+        /// <summary>
+        /// Control button of the menu: the control screen follows once C4050 has opened the
+        /// EMT–SMGW link and raised OnShowControlView.
+        /// </summary>
+        public void OpenControlConnection()
+        {
+            APP1020_ApplicationEvents.OnOpenControlConnection.Invoke();
+        }
+
         public void ShowControlView()
         {
             ChangeView(controlView);

@@ -32,6 +32,8 @@ namespace UnityEngine
             get { if (s_dataPath == null) s_dataPath = NewTempDir(); return s_dataPath; }
             set => s_dataPath = value;
         }
+        // Application.streamingAssetsPath: the output's StreamingAssets folder unless the host points it elsewhere.
+        public static string StreamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         private static string NewTempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "enginehost-" + Guid.NewGuid().ToString("N"))).FullName;
 
         // Fresh world: every object destroyed (OnDisable/OnDestroy sent), registries, time, input and screen back to defaults.

@@ -39,7 +39,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string streamingAssetsPath => EngineHost.StreamingAssetsPath;
         public static string persistentDataPath => EngineHost.PersistentDataPath;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
