@@ -45,8 +45,7 @@ public abstract class FillCategorisedListView<T, Tmodel, C> : FillListView<T, Tm
 		base.CreatePool();
 		
 		createHeaders = headerPrefab != null;
-		// The pool is built even without a prefab; creation is gated by createHeaders.
-		headerPool = new ComponentPool<ASearchableListHeaderInitialiser<C>>(headerPoolItemsToPrepare, headerPrefab, headerPoolParent);
+		if (createHeaders) headerPool = new ComponentPool<ASearchableListHeaderInitialiser<C>>(headerPoolItemsToPrepare, headerPrefab, headerPoolParent);
 	}
 	
 	/// <summary>

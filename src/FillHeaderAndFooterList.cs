@@ -29,8 +29,7 @@ public abstract class FillHeaderAndFooterList<T, Tmodel, C> : FillCategorisedLis
 	{
 		base.CreatePool();
 		createFooters = footerPrefab != null;
-		// Built even with no prefab; creation is gated by createFooters.
-		footerPool = new ComponentPool<ASearchableListFooterInitialiser<T>>(footerPoolItemsToPrepare, footerPrefab, footerPoolParent);
+		if (createFooters) footerPool = new ComponentPool<ASearchableListFooterInitialiser<T>>(footerPoolItemsToPrepare, footerPrefab, footerPoolParent);
 	}
 	
 	/// <summary>

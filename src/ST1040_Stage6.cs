@@ -27,7 +27,7 @@ public class ST1040_Stage6 : MonoBehaviour
         var pos = M2010_TilemapKeeper.GetPositionTilemap().WorldToCell(emtPosition.position);
         if(M1010_ObjectTileInstances.instance.GetObjectInstance(pos) is T20232_EMTStage6TileInstance emt)
         {
-            if (emt.CheckIfEndpointsConnected())
+            if (emt.CheckIfEndpointsConnected() && !redispatchPopUp.hasShownPopUp)
             {
                 E1010_Events.OnOpenObjectAtWorldSpace.Invoke(emtPosition.position);
                 redispatchPopUp.Show();

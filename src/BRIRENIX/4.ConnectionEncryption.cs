@@ -211,11 +211,9 @@ namespace BRIRENIX
         {
             StartCoroutine(SendTLSSkipPoints(_connection));
             _connection.CreateSecurityIcons(model.PositionTilemap);
-            // OnConnectionEncrypted leads to encryptionDoneCallback again when the tiles finish
-            // animating, so a skipped connection reports completion twice.
+            // OnConnectionEncrypted leads to encryptionDoneCallback when the tiles finish
+            // animating.
             OnConnectionEncrypted(_connection);
-
-            encryptionDoneCallback.Invoke(_connection);
         }
 
         //--------------------------------------------------------------------------
@@ -224,7 +222,6 @@ namespace BRIRENIX
             StartCoroutine(SendUnidirectionalSkipPoints(_connection));
             _connection.CreateSecurityIcons(model.PositionTilemap);
             OnConnectionEncrypted(_connection);
-            encryptionDoneCallback.Invoke(_connection);
         }
 
         #endregion

@@ -46,12 +46,9 @@ namespace BRIRENIX {
 
             img_night.color = startColor;
             img_sunset.color = startColor;
+            nightCycleObjects.ForEach(o => o.go_ObjectToSet.SetActive(false));
             // Applies the current hour straight away rather than waiting for the next hour event.
             NewHour(TS1020_TimeSystemModel.date);
-
-            // Runs after NewHour, so a light whose onTime is the current hour is switched off
-            // again until it next comes round.
-            nightCycleObjects.ForEach(o => o.go_ObjectToSet.SetActive(false));
         }
 
         private void OnDisable() {

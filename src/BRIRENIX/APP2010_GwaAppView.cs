@@ -79,9 +79,6 @@ namespace BRIRENIX
 		//Open GW-App with config options
 		public void ShowGWAConfiguration(C2010_Connection _connection) {
 
-			// C4042 passes null when no SMGW–GWA link waits for its configuration.
-			if(_connection == null) { return; }
-
 			T2025_GWATileInstance gwaInstance = null;
 
 			// The gateway may sit at either end of the connection, so the target is tried before

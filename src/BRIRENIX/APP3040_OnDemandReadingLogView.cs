@@ -74,6 +74,7 @@ namespace BRIRENIX {
 			// Scrolls toward the newest reading, mapping the scaled data width between viewport
 			// and content width.
 			Scrollbar.value = Mathf.InverseLerp(Viewport.rect.width, Content.rect.width, visibleRatio * Content.rect.width);
+			E1010_Events.OnDemandReadingDone.Invoke();
 
 		}
 

@@ -307,8 +307,7 @@ namespace BRIRENIX
             ToggleProductionTypesToDisplay(_isOn, ProductionType.SupplyShortage);
         }
         /// <summary>
-        /// After changing the shown types the chart is rebuilt through NewHour, which also copies
-        /// the current hour's projection into the past data.
+        /// After changing the shown types the chart is redrawn for the current hour.
         /// </summary>
         private void ToggleProductionTypesToDisplay(bool _isOn, ProductionType _type)
         {
@@ -325,7 +324,7 @@ namespace BRIRENIX
                     productionTypesToDisplay.Remove(_type);
                 }
             }
-            NewHour(TS1020_TimeSystemModel.date);
+            RefreshView(TS1020_TimeSystemModel.date.Hour);
 
         }
 

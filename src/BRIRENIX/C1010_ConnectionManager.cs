@@ -180,13 +180,9 @@ namespace BRIRENIX {
                 .Count(connection => connection.IsCorrectAndReady());
         }
         
-        /// <summary>
-        /// Ignores correctness and readiness, and only checks that a connection of these types
-        /// exists.
-        /// </summary>
         public bool HasCorrectAndReadyConnectionsOfTypes(Type _startObjectType, Type _targetObjectType) {
             return model.currentConnections.Values
-                .Any(connection => connection.IsConnectionOfTypes(_startObjectType, _targetObjectType));
+                .Any(connection => connection.IsConnectionOfTypes(_startObjectType, _targetObjectType) && connection.IsCorrectAndReady());
         }
 
         public bool IsTileInConnection(Vector3Int _position) {

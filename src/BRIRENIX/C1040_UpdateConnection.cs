@@ -250,6 +250,11 @@ namespace BRIRENIX
                         _connection.CreateWirelessIcons(wirelessIconPrefab);
                     }
                 }
+                else
+                {
+                    // Nothing to encrypt: complete once the tiles show the network.
+                    tileSetter.AnimateConnectionTiles(_connection, OnConnectionCreationComplete, _connection.GetNetworkTile());
+                }
             }
             else
             {

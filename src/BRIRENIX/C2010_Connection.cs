@@ -400,10 +400,10 @@ public class C2010_Connection {
         icon.SetActive(true);
 
         C2030_ConnectionSecurityIcons iconObject = icon.GetComponent<C2030_ConnectionSecurityIcons>();
-        // If the prefab lacks the component, the instance is destroyed but Init is still called on
-        // null, which throws.
+        // If the prefab lacks the component, the instance is destroyed and no icon is made.
         if (iconObject == null) {
             UnityEngine.Object.Destroy(icon);
+            return null;
         }
         
         iconObject.Init(_position1, _position2, _map);

@@ -133,17 +133,16 @@ public class C3010_DataPackageDispatcher : MonoBehaviour {
     }
 
     private void PackageArrived(C2010_Connection _connection, GameObject _paket) {
-        // The connection stays open while other packages still travel on it; the counter is only
-        // lowered when the last one arrives.
+        // Guarded so that stray arrivals cannot drive the count below zero.
+        if (currentDispatches > 0) {
+            currentDispatches--;
+        }
+        // The connection stays open while other packages still travel on it.
         if (_connection.ActivePackages.Count>0) {
             return;
         }
 
         _connection.Close(true);
-        // Guarded so that stray arrivals cannot drive the count below zero.
-        if (currentDispatches > 0) {
-            currentDispatches--;
-        }
         if (currentDispatches == 0) {
             SendDelayed();
         }

@@ -43,8 +43,7 @@ namespace BRIRENIX
         }
 
         /// <summary>
-        /// Must be called before any meter config finishes, or ConfigDone passes a null connection
-        /// to the gateway config.
+        /// The SMGW–GWA link whose gateway config follows the EMT config; without one none follows.
         /// </summary>
         public void SetGWAConfigConnection(C2010_Connection _connection)
         {
@@ -68,7 +67,8 @@ namespace BRIRENIX
             E1010_Events.OnConnectionsChanged.Invoke();
             // Follows the meter config with a gateway config send; the empty callback discards its
             // result.
-            GWAConfig.ShowSendConfigTarget(gwaConfigConnection, (a) => { });
+            if (gwaConfigConnection != null)
+                GWAConfig.ShowSendConfigTarget(gwaConfigConnection, (a) => { });
         }
         #endregion
     }

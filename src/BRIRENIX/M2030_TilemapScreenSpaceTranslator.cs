@@ -72,8 +72,8 @@ namespace BRIRENIX
             else
             {
                 widthFix = Screen.width / (float)Screen.height;
-                canvasScaleX = scaler.referenceResolution.y;
-                canvasScaleY = scaler.referenceResolution.y*widthFix;
+                canvasScaleY = scaler.referenceResolution.y;
+                canvasScaleX = scaler.referenceResolution.y*widthFix;
             }
         
             Vector2 scaledViewport = new Vector2( 

@@ -147,9 +147,8 @@ namespace BRIRENIX
             float usageToday = meter.meterTile.IsCharger ? chargerValue : UnityEngine.Random.Range(minimum, maximum);
             DateTime now = TS1020_TimeSystemModel.GetUnifiedDateTime();
 
-            // The inclusive upper bound puts the 22:00 hour in the day tariff, so the day window
-            // really spans 17 hours against the 960 minutes used below.
-            if (now.Hour >= meterStartTime && now.Hour <= meterEndTime)
+            // Day tariff from 6:00 to 21:59, the 960 minutes used below.
+            if (now.Hour >= meterStartTime && now.Hour < meterEndTime)
             {
                 // Scales the per-minute average so that the day minutes carry the day share of a
                 // full day. Example: usage 1, night share 0.25 gives 1 × 1440 × 0.75 / 960 = 1.125

@@ -81,8 +81,7 @@ namespace BRIRENIX
             {
                 ObjectsToActivate[i].SetActive(_isActive);
             }
-            // The prefab is activated even when the state is being switched off.
-            if(PrefabToActivate != null) { E1010_Events.ActivateGameObject.Invoke(true, PrefabToActivate.name); }
+            if(PrefabToActivate != null) { E1010_Events.ActivateGameObject.Invoke(_isActive, PrefabToActivate.name); }
             
             if (!string.IsNullOrWhiteSpace(popUp.popUpName))
             {

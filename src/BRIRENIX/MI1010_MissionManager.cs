@@ -116,7 +116,7 @@ namespace BRIRENIX
         /// Used in the inspector for the toggle of the mission log button. The log is opened once the toggle is turned on (toggle to test)
         /// </summary>
         /// <param name="_isOn"></param>
-        public static void OnTogglesChanged(bool _isOn)
+        public void OnTogglesChanged(bool _isOn)
         {
             if (_isOn)
             {

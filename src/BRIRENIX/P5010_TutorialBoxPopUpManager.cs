@@ -108,7 +108,7 @@ namespace BRIRENIX
         {
             if (lastPopUp != null)
             {
-                HidePopUp(lastPopUp.currentPopUp);
+                lastPopUp.currentPopUp.Hide();
             }
         }
 

@@ -251,7 +251,8 @@ namespace BRIRENIX
 
         public void Reset()
         {
-            
+            // The score pop-ups still pending belong to the stage being left.
+            E1010_Events.ResetScorePopups.Invoke();
         }
 
         /// <summary>

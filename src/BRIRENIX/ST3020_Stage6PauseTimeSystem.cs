@@ -29,14 +29,16 @@ namespace BRIRENIX
         protected void OnEnable()
         {
             E1010_Events.OnRedispatch.Register(Unpause);
-            // Time is paused as soon as this object is enabled and stays paused until a redispatch
-            // happens.
+            E1010_Events.OnConnectionCreated.Register(OnNewConnection);
+            // Time is paused as soon as this object is enabled and stays paused until both
+            // endpoints are connected or a redispatch happens.
             E1010_Events.PauseTimeSystem.Invoke(true);
         }
 
         protected void OnDisable()
         {
             E1010_Events.OnRedispatch.Unregister(Unpause);
+            E1010_Events.OnConnectionCreated.Unregister(OnNewConnection);
         }
         
         private void OnNewConnection(C2010_Connection _connection)

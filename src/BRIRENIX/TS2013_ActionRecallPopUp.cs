@@ -45,7 +45,7 @@ namespace BRIRENIX
             // cell.
             if (actionRecall.ActionRecallPopUp != AppWindow.None)
             {
-                Description.SetSectionAndLine(actionRecall.txtDescription.section, actionRecall.txtDescription.line);
+                Description.SetSectionAndLine(actionRecall.section, actionRecall.line);
 
                 foreach (Image Foreground in Foregrounds)
                 {

@@ -10,14 +10,22 @@ namespace BRIRENIX
     {
         private void OnEnable()
         {
-            E1010_Events.OnSMGWConfigurated.Register(ShowPopUp);
+            E1010_Events.OnSMGWConfigurated.Register(ShowPopUpOnConfiguration);
             E1010_Events.OnNewConnection.Register(HidePopUp);
         }
 
         private void OnDisable()
         {
-            E1010_Events.OnSMGWConfigurated.Unregister(ShowPopUp);
+            E1010_Events.OnSMGWConfigurated.Unregister(ShowPopUpOnConfiguration);
             E1010_Events.OnNewConnection.Unregister(HidePopUp);
+        }
+
+        /// <summary>
+        /// The configuration reaches the SMGW over its connection to the GWA, which is checked.
+        /// </summary>
+        private void ShowPopUpOnConfiguration()
+        {
+            C1010_ConnectionManager.instance.GetConnections().FindAll(_c => _c.IsConnectionOfTypes(typeof(T1025_GWATile), typeof(T1022_SMGWTile))).ForEach(ShowPopUp);
         }
 
         public void ShowPopUp(C2010_Connection _connection)

@@ -101,6 +101,7 @@ namespace BRIRENIX
             C2011_Path path = 
                 search.SearchSinglePath(currentPosition, hintEndPos, 
                     allTiles, new List<Vector3Int>(), connectionTiles);
+            if (path == null) yield break;
             Vector3Int lastConnection = currentPosition;
             // Walks along the path to the first empty cell; that becomes the hint and the last
             // filled cell before it becomes currentPosition.

@@ -104,6 +104,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                if (m_done) return;   // stopped from inside itself (StopAllCoroutines)
                 if (!more) { m_stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator e2) { m_stack.Push(e2); continue; }

@@ -17,8 +17,8 @@ namespace Syvadex.GameSettings
 
         protected virtual void OnEnable()
         {
-            // A row instantiated active runs OnEnable before Init, so setting is still null and
-            // the value is loaded only on a later enable.
+            // A row instantiated active runs OnEnable before Init, so setting is still null here
+            // and Init loads the value.
             if(setting != null)
                 LoadValue();
         }
@@ -29,8 +29,8 @@ namespace Syvadex.GameSettings
         public void Init(S _setting)
         {
             setting = _setting;
-            // The label is set here, but the value is not loaded until the row is next enabled.
             txt_label.text = setting.label;
+            LoadValue();
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Syvadex.i18n
         private void OnDisable()
         {
             // Leaves the group while disabled so a hidden button cannot hold the group's on state.
-            SetGroup(null);
+            if (group != null) group.UnregisterButtons(this);
         }
 
         /// <summary>
@@ -125,9 +125,8 @@ namespace Syvadex.i18n
         /// <param name="newGroup"></param>
         private void SetGroup(SyvadexI18nLanguageButtonGroup newGroup)
         {
-            // Unregisters from the current group, which is still the serialized field; SetGroup
-            // never assigns newGroup to it.
             if (group != null) group.UnregisterButtons(this);
+            group = newGroup;
 
             // Only register to the new group if it's valid and the toggle itself is valid as well
             if (newGroup != null && isActiveAndEnabled) newGroup.RegisterButtons(this);

@@ -1,0 +1,312 @@
+using System.Collections.Generic;
+using System.Linq;
+using BRIRENIX;
+using Example;
+using UnityEngine;
+using UnityEngine.Tilemaps;
+using Xunit;
+
+namespace Tests
+{
+    // Map play: connections by clicks, their encryption and configuration, data packages, the clock and meter counting.
+    public class MapPlayTests
+    {
+        private readonly List<C2010_Connection> created = new List<C2010_Connection>();
+
+        private void StartStage1()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage1Button");
+            E1010_Events.OnConnectionCreated.Register(created.Add);
+        }
+
+        private static C2010_Connection Link(T1020_ObjectTile _a, T1020_ObjectTile _b) =>
+            C1010_ConnectionManager.instance.GetConnections().Single(c => c.IsConnectionOfTiles(_a.name, _b.name));
+
+        private static TileBase TileAt(int _x, int _y) => M2010_TilemapKeeper.instance.GetConnectionTilemap().GetTile(new Vector3Int(_x, _y, 0));
+
+        private static T Instance<T>(T1020_ObjectTile _tile) where T : T2020_ObjectTileInstance =>
+            M1010_ObjectTileInstances.instance.GetObjectInstances(_tile).OfType<T>().Single();
+
+        private static T2021_MeterTileInstance Meter(T1021_MeterTile _tile) => M1010_ObjectTileInstances.instance.GetMeterTileInstances(_tile).Single();
+
+        private static ExampleScenes.TileSet Tiles => ExampleScenes.Tiles;
+
+        [Fact]
+        public void APathBetweenAnAllowedPairBecomesACorrectConnection()
+        {
+            StartStage1();
+            var shown = new List<C2010_Connection>();
+            E1010_Events.OnNewConnection.Register(shown.Add);
+
+            TestWorld.Run("click 4 4", "wait 3");
+
+            C2010_Connection link = Link(Tiles.SMGW, Tiles.EMT);
+            Assert.True(link.IsCorrectAndReady() && link.isEncrypted);
+            Assert.Same(Tiles.WAN[0], TileAt(4, 4));
+            Assert.Equal(new[] { link }, shown);
+            Assert.Equal(new[] { link }, created);
+            Assert.Contains(link.TargetObject, link.StartObject.connectedTiles);
+            Assert.Contains(link.StartObject, link.TargetObject.connectedTiles);
+        }
+
+        [Fact]
+        public void WrongPairsWrongNetworksAndUnconfiguredLinksShowTheirErrors()
+        {
+            StartStage1();
+            var errors = Object.FindObjectOfType<ER1010_ErrorPopUpManager>();
+
+            TestWorld.Run("click 2 1", "click 3 1");
+            Assert.True(errors.WrongConnectionPopUp.isShowing);
+            Assert.False(Link(Tiles.Meter, Tiles.GasMeter).IsCorrect());
+
+            TestWorld.Run("click 6 3", "wait 1");
+            Assert.True(errors.NoConfigPopUp.isShowing);
+            Assert.Same(Tiles.HAN[2], TileAt(6, 3));
+
+            // The PV meter's path ends in the SMGW's HAN port: the right pair on the wrong network.
+            TestWorld.Run("click 6 1", "click 6 2", "wait 1");
+            Assert.True(errors.WrongNetworkPopUp.isShowing);
+            Assert.False(Link(Tiles.PVMeter, Tiles.SMGW).IsConnectedToCorrectExtenstion());
+            Assert.Same(Tiles.ConnectionError, TileAt(6, 1));
+        }
+
+        [Fact]
+        public void ThePathSearchJoinsExtensionsOfItsNetworkAtTheEnds()
+        {
+            StartStage1();
+
+            TestWorld.Run("click 6 3");
+
+            C2010_Connection link = Link(Tiles.SMGW, Tiles.EndConsumer);
+            Assert.Equal(new[] { new Vector3Int(5, 3, 0), new Vector3Int(6, 3, 0) }, link.GetCompletePath());
+            Assert.Equal(new[] { new Vector3Int(6, 3, 0) }, link.GetChangeablePath());
+            Assert.True(link.IsCorrect());
+        }
+
+        [Fact]
+        public void TheConnectionIDDoesNotDependOnTheOrderOfItsEnds()
+        {
+            var a = new Vector3Int(4, 3, 0);
+            foreach (var b in new[] { new Vector3Int(4, 5, 0), new Vector3Int(1, 5, 0), new Vector3Int(7, 1, 0) })
+                Assert.Equal(C2010_Connection.GetConnectionID(a, b), C2010_Connection.GetConnectionID(b, a));
+        }
+
+        [Fact]
+        public void ClickingAConnectionTileRemovesItsConnectionUnlessCorrectAndImmutable()
+        {
+            StartStage1();
+            TestWorld.Run("click 2 1", "click 3 1", "wait 1", "click 3 1");
+
+            Assert.Empty(C1010_ConnectionManager.instance.GetConnections());
+            Assert.Null(TileAt(3, 1));
+            Assert.Same(Tiles.Connection, TileAt(2, 1));
+
+            // The handshake keeps the new SMGW–GWA link immutable.
+            TestWorld.Run("click 3 3", "click 3 4", "click 2 5", "click 3 4");
+            Assert.True(Link(Tiles.SMGW, Tiles.GWA).isImmutable);
+            Assert.NotNull(TileAt(3, 4));
+        }
+
+        [Fact]
+        public void TheTLSHandshakeRunsItsPopUpsPackagesAndLine()
+        {
+            StartStage1();
+            var popUps = new List<string>();
+            E1010_Events.ShowMapTutorialPopUp.Register(p => popUps.Add(p.i18n_text.line));
+            var authenticated = new List<Vector3>();
+            E1010_Events.OnNewSuccessfulAuthentication.Register(authenticated.Add);
+
+            TestWorld.Run("click 3 3", "click 3 4", "click 2 5", "wait 6");
+            C2010_Connection link = Link(Tiles.SMGW, Tiles.GWA);
+            Assert.Contains(EngineHost.AllGameObjects(), g => g.activeInHierarchy && g.GetComponent<LineRenderer>()?.positionCount > 0);
+            Assert.True(link.connectionKeyStart.ctn_KeyContainer.activeSelf);
+
+            TestWorld.Run("wait 25");
+            Assert.Equal(new[] { "tlsStart", "tlsCheckCertificate", "tlsGenerateMasterKey", "tlsComplete" }, popUps.Where(p => p?.StartsWith("tls") == true));
+            Assert.Equal(new[] { link.GetTargetPosWorld() }, authenticated);
+            Assert.Equal(new[] { link }, created);
+            Assert.True(link.isEncrypted && !link.isImmutable);
+            Assert.Equal("anim_Unlock", link.connectionSecurityStart.anim_lockAnimator.currentStateName);
+            Assert.Same(Tiles.WAN[0], TileAt(3, 4));
+        }
+
+        [Fact]
+        public void TheOneWayPairingRunsItsDialogSteps()
+        {
+            StartStage1();
+            var started = 0;
+            E1010_Events.OnStartEncryption.Register(() => started++);
+
+            string output = TestWorld.Run("click 4 2", "wait 6", "press btn_StartPairing");
+            C2010_Connection link = Link(Tiles.GasMeter, Tiles.SMGW);
+            Assert.Equal(1, started);
+            Assert.True(link.isImmutable && link.currentPackage != null);
+
+            output += TestWorld.Run("press btn_StartEncrypt", "wait 4", "press btn_DonePairing", "wait 2");
+            Assert.DoesNotContain("no active UI element", output);
+            Assert.Equal(new[] { link }, created);
+            Assert.True(link.isEncrypted && !link.isImmutable);
+            Assert.True(Instance<T2022_SMGWTileInstance>(Tiles.SMGW).connectedMeters.ContainsValue(Meter(Tiles.GasMeter)));
+        }
+
+        [Fact]
+        public void ConnectionsAlreadyOnTheMapAreEncryptedAtOnce()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage4Button");
+
+            C2010_Connection link = Link(Tiles.SMGW, Tiles.EMT);
+            Assert.True(link.IsCorrectAndReady() && link.isEncrypted);
+            Assert.NotNull(link.connectionSecurityStart);
+            Assert.Contains(link.TargetObject, link.StartObject.connectedTiles);
+        }
+
+        [Fact]
+        public void TheEMTConfigurationHandsOnToTheGWAConfigurationWhichActivatesTheControlBoxes()
+        {
+            StartStage1();
+            TestWorld.Run("click 3 3", "click 3 4", "click 2 5", "wait 30", "click 2 6", "click 3 6", "click 4 6", "wait 3");
+            C2010_Connection gwaEmt = Link(Tiles.GWA, Tiles.EMT);
+            Assert.DoesNotContain(gwaEmt, created);
+            Assert.Equal(gwaEmt.ConnectionID, Object.FindObjectOfType<APP3040_EMTAppModel>().currentConfigConnectionID);
+
+            TestWorld.Run("press EMTSendConfigButton", "wait 3");
+            Assert.Contains(gwaEmt, created);
+            Assert.True(Instance<T2023_EMTTileInstance>(Tiles.EMT).HasSendContract);
+            Assert.Equal(Link(Tiles.SMGW, Tiles.GWA).ConnectionID, Object.FindObjectOfType<APP2020_GwaAppModel>().currentConfigConnectionID);
+
+            TestWorld.Run("press GWASendButton", "wait 3");
+            Assert.True(Instance<T2022_SMGWTileInstance>(Tiles.SMGW).isConfigurated);
+            Assert.True(Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV).IsActive);
+            Assert.Null(M2010_TilemapKeeper.instance.GetDecorationTilemap().GetTile(new Vector3Int(1, 3, 0)));
+
+            // The SMGW's home links need no encryption: configured, they complete at once.
+            TestWorld.Run("click 6 3", "wait 2");
+            C2010_Connection home = Link(Tiles.SMGW, Tiles.EndConsumer);
+            Assert.True(home.IsCorrectAndReady());
+            Assert.Contains(home, created);
+            Assert.Same(Tiles.HAN[0], TileAt(6, 3));
+        }
+
+        [Fact]
+        public void AnEMTConfigurationWithoutAStoredSMGWLinkShowsNoGWAConfiguration()
+        {
+            StartStage1();
+            var gwaConfigurations = new List<C2010_Connection>();
+            E1010_Events.ShowGWAConfiguration.Register(gwaConfigurations.Add);
+
+            TestWorld.Run("click 2 6", "click 3 6", "click 4 6", "wait 3", "press EMTSendConfigButton", "wait 3");
+
+            Assert.Contains(Link(Tiles.GWA, Tiles.EMT), created);
+            Assert.Empty(gwaConfigurations);
+        }
+
+        [Fact]
+        public void MeterReadingsTravelOnTheClockToTheSMGWAndOnToTheEMT()
+        {
+            StartStage1();
+            TestWorld.Run("click 4 4", "click 4 2", "wait 6", "press btn_StartPairing", "press btn_StartEncrypt", "wait 4", "press btn_DonePairing");
+
+            TestWorld.Run("wait 14");
+
+            C3065_RegularMeterPackageData reading = Instance<T2022_SMGWTileInstance>(Tiles.SMGW).GetShortLog().First();
+            Assert.Same(Meter(Tiles.GasMeter), reading.meterTileInstance);
+            Assert.Contains(Instance<T20231_EMTStage1to5TileInstance>(Tiles.EMT).GetRegularLogData(), d => d.meterTileInstance == reading.meterTileInstance);
+        }
+
+        [Fact]
+        public void TheSMGWStillForwardsAfterMeterPackagesOverlappedOnAFastClock()
+        {
+            StartStage1();
+            TestWorld.Run("click 4 4", "click 4 2", "wait 6", "press btn_StartPairing", "press btn_StartEncrypt", "wait 4", "press btn_DonePairing", "wait 1");
+            var clock = Object.FindObjectOfType<TS1020_TimeSystemModel>();
+
+            clock.gameSpeed = 10;
+            TestWorld.Run("wait 3");
+            clock.gameSpeed = 1;
+            int forwarded = Instance<T20231_EMTStage1to5TileInstance>(Tiles.EMT).GetRegularLogData().Count;
+            TestWorld.Run("wait 14");
+
+            Assert.True(Instance<T20231_EMTStage1to5TileInstance>(Tiles.EMT).GetRegularLogData().Count > forwarded);
+        }
+
+        [Fact]
+        public void TheClockTicksAtTheSpeedsOfTheSettingsPausesAndResets()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage6Button", "wait 3");
+            Assert.Equal(new System.DateTime(2024, 1, 1, 11, 0, 0), TS1020_TimeSystemModel.GetUnifiedDateTime());
+
+            TestWorld.Run("press RestartButton", "press Stage1Button");
+            G3020_SettingsManager.GetSettings().secondsPerMonth.SetWithoutSave(6);
+            var months = new List<System.DateTime>();
+            var years = new List<System.DateTime>();
+            E1010_Events.NewMonth.Register(months.Add);
+            E1010_Events.NewYear.Register(years.Add);
+            var board = Object.FindObjectOfType<MapPlayBoard>();
+
+            TestWorld.Run("wait 73");
+            Assert.Equal(12, months.Count);
+            Assert.Equal(2025, years.Single().Year);
+            Assert.InRange(board.ticks["minute"], 600, 730);
+            Assert.InRange(board.ticks["quarter"], board.ticks["minute"] / 15 - 1, board.ticks["minute"] / 15 + 1);
+            Assert.InRange(board.ticks["hour"], 11, 12);
+
+            TestWorld.Run("press SkipStageButton");
+            Assert.True(TS1020_TimeSystemModel.GetUnifiedDateTime() < new System.DateTime(2024, 1, 1, 11, 5, 0));
+        }
+
+        [Fact]
+        public void MetersCountByDayAndNightTariffPVByDaylightAndTheChargerByItsValue()
+        {
+            StartStage1();
+            TestWorld.Run("wait 2");
+            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading > 0);
+            Assert.Equal(0, Meter(Tiles.PVMeter).currentMinuteMeterUsage.TotalMeterReading);
+
+            // The control settings' delivery: PV on, charger at 3.
+            E1010_Events.OnControlSettingsSendDone.Invoke(true, true, true, 3, 4);
+            double reading = Meter(Tiles.PVMeter).currentMinuteMeterReading.TotalMeterReading;
+            TestWorld.Run("wait 1");
+            Assert.True(Meter(Tiles.PVMeter).currentMinuteMeterReading.TotalMeterReading > reading);
+            float night = Tiles.ChargerMeter.UsageNightPercentage;
+            Assert.Equal(3 * 1440 * (1 - night) / 960, Meter(Tiles.ChargerMeter).currentMinuteMeterUsage.TotalMeterReading, 4);
+
+            // 22:00 on: the night tariff.
+            while (TS1020_TimeSystemModel.GetUnifiedDateTime().Hour < 22) TestWorld.Run("wait 1");
+            TestWorld.Run("wait 1");
+            Assert.Equal(0, Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading);
+            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.SideTarifMeterReading > 0);
+            Assert.Equal(0, Meter(Tiles.PVMeter).currentMinuteMeterUsage.TotalMeterReading);
+        }
+
+        [Fact]
+        public void AWorldPointMapsOntoAPortraitCanvas()
+        {
+            StartStage1();
+            Screen.width = 1080;
+            Screen.height = 1920;
+            Vector3 corner = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 10));
+
+            Vector2 canvas = M2030_TilemapScreenSpaceTranslator.instance.WorldToCanvas(corner);
+
+            Assert.Equal(1080 * 1080 / 1920f / 2, canvas.x, 2);
+            Assert.Equal(540, canvas.y, 2);
+        }
+
+        [Fact]
+        public void ALockIconPrefabWithoutItsComponentMakesNoIcon()
+        {
+            StartStage1();
+            Tiles.EMT.connectionSecurityPrefab = EngineHost.MakePrefab("PlainIcon");
+
+            TestWorld.Run("click 4 4", "wait 3");
+
+            C2010_Connection link = Link(Tiles.SMGW, Tiles.EMT);
+            Assert.Null(link.connectionSecurityTarget);
+            Assert.Equal(new[] { link }, created);
+            Assert.Null(EngineHost.LastException);
+        }
+    }
+}
