@@ -76,7 +76,7 @@ namespace Tests
             Assert.True(APP3010_EmtAppView.isActive && emt.startView.activeInHierarchy);
             Assert.Same(emtInstance, emt.model.currentEmtInstance);
             Assert.Equal(emt.model.currentConfigConnectionID, C1010_ConnectionManager.instance.GetConnectionOfTiles(Instance<T2025_GWATileInstance>(Tiles.GWA).guid, emtInstance.guid).ConnectionID);
-            Assert.Contains("[apps/emtLabelActive]", TestWorld.Run("show"));
+            Assert.Contains("Energiemanagement (geöffnet)", TestWorld.Run("show"));
 
             TestWorld.Run("press EMTLogButton");
             int rows = EngineHost.AllGameObjects().Count(g => g.name.StartsWith("listviewItem_") && g.activeInHierarchy);
@@ -93,7 +93,7 @@ namespace Tests
 
             TestWorld.Run("press EMTCloseButton");
             Assert.False(APP3010_EmtAppView.isActive);
-            Assert.Contains("[apps/emtLabel]", TestWorld.Run("show"));
+            Assert.Contains("EMTLabel: Energiemanagement\n", TestWorld.Run("show").Replace("\r", ""));
         }
 
         [Fact]
