@@ -137,8 +137,9 @@ namespace Tests
             var app = Find<APP4010_EndUserAppView>();
             Assert.True(app.connectSMGWView.activeInHierarchy);
 
-            TestWorld.Run("click 6 3", "click 2 1", "click 3 2", "click 4 2", "wait 40");
+            TestWorld.Run("click 6 3", "wait 5");
             Assert.True(app.loginView.activeInHierarchy);
+            TestWorld.Run("click 2 1", "click 3 2", "click 4 2", "wait 40");
             var smgw = Instance<T2022_SMGWTileInstance>(Tiles.SMGW);
             string shown = TestWorld.Run("press EndUserLoginButton", "press EndUserSystemButton", "show");
             Assert.Contains("text EndUserDeviceId: " + smgw.deviceID, shown);

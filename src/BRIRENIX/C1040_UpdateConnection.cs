@@ -301,10 +301,11 @@ namespace BRIRENIX
         private void OnConnectionCreationComplete(C2010_Connection _connection)
         {
             // Runs when the animation or encryption ends, closing the connection before the
-            // objects are linked both ways and the event fires.
+            // objects are linked both ways and the events fire.
             _connection.Close(true);
             _connection.StartObject.AddConnectedTile(_connection.TargetObject);
             _connection.TargetObject.AddConnectedTile(_connection.StartObject);
+            E1010_Events.OnConnectionsChanged.Invoke();
 
             E1010_Events.OnConnectionCreated.Invoke(_connection);
         }
