@@ -26,9 +26,6 @@ namespace Example
         static partial void PopUps(TileSet _tiles, GameObject _canvas, List<GameObject> _stageRoots)
         {
             positionMap = Object.FindObjectOfType<M2010_TilemapKeeper>().PositionTilemap;
-            // The next stage starts anew: Reset clears connections and object instances, and the map
-            // change builds the instances again.
-            foreach (BRIRENIXStage stage in Object.FindObjectOfType<ST4100_StageManager>().stages) stage.changesMap = true;
             Obj("I18n").AddComponent<SyvadexI18n>();
             GameObject root = Obj("PopUps");
             TileTexts(_tiles);
