@@ -189,7 +189,11 @@ namespace Example
                 + $" (day {m.currentMinuteMeterUsage.MainTarifMeterReading:0.00000} night {m.currentMinuteMeterUsage.SideTarifMeterReading:0.00000})"));
             var smgw = M1010_ObjectTileInstances.instance.GetObjectInstances(ExampleScenes.Tiles.SMGW).OfType<T2022_SMGWTileInstance>().FirstOrDefault();
             var emt = M1010_ObjectTileInstances.instance.GetObjectInstances(ExampleScenes.Tiles.EMT).OfType<T20231_EMTStage1to5TileInstance>().FirstOrDefault();
-            lines[3].text = $"SMGW configured {smgw?.isConfigurated} log {smgw?.GetShortLog().Length} | EMT contract {emt?.HasSendContract} log {emt?.GetRegularLogData().Count}";
+            var boxes = M1010_ObjectTileInstances.instance.GetObjectInstances(ExampleScenes.Tiles.ControlBoxPV)
+                .Concat(M1010_ObjectTileInstances.instance.GetObjectInstances(ExampleScenes.Tiles.ControlBoxCharger)).OfType<T2026_ControlBoxInstance>();
+            Animator charger = FindObjectOfType<ME1030_AnimCharger>()?.anim_Charger;
+            lines[3].text = $"SMGW configured {smgw?.isConfigurated} log {smgw?.GetShortLog().Length} | EMT contract {emt?.HasSendContract} log {emt?.GetRegularLogData().Count}"
+                + string.Concat(boxes.Select(b => $" | {b.tile.name} PV on {b.PVIsOn} charger {b.charger}")) + $" | charger animation speed {charger?.GetFloat("ChargingSpeed"):0.00}";
         }
 
         private static string Describe(C2010_Connection _c) => _c == null ? "none" : $"{_c.StartObject.tile.name}{Cell(_c.GetStartPos())}-{_c.TargetObject.tile.name}{Cell(_c.GetTargetPos())}";

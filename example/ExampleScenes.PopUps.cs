@@ -18,7 +18,7 @@ namespace Example
     {
         // Cells of the level map's objects (see LevelObjects).
         private static readonly Vector3Int Meter = Cell(1, 1), GasMeter = Cell(4, 1), ControlBoxPV = Cell(1, 3), SMGW = Cell(4, 3),
-            EndConsumer = Cell(7, 3), ControlBoxCharger = Cell(10, 3), GWA = Cell(1, 5), EMT = Cell(4, 5);
+            EndConsumer = Cell(7, 3), ControlBoxCharger = Cell(7, 1), GWA = Cell(1, 5), EMT = Cell(4, 5);
 
         private static Tilemap positionMap;
         private static Dictionary<string, MI1030_Mission> missions;
@@ -506,7 +506,7 @@ namespace Example
             StageFrame<P2041_StageCompletePopUp>(_root, 4);
             Obj("WinCondition", _root).AddComponent<ST1010_MissionWinCondition>().stage = 4;
             // Saved: the meter and the SMGW–EMT link.
-            SavedState<ST2012_LoadStateOnEnable>(_t, _root).stateMap.SetTile(Cell(4, 4), _t.WAN[0]);
+            SavedState<ST2012_LoadStateOnEnable>(_t, _root).stateMap.SetTile(Cell(5, 4), _t.WAN[0]);
             var configured = Obj("ConfigureSMGW", _root).AddComponent<MI1051_OnConfiguratedMissionAccomplisher>();
             configured.StageNumber = 4;
             configured.onConfigurated = missions["ConfigureSMGW"];
@@ -517,9 +517,9 @@ namespace Example
             Obj("EMTClickHint", _root).AddComponent<TUT2030_ClickHintStage4>().StartTile = TilePos("EMTMarker", _root, EMT);
             ClickHint(_t, _root, _t.GWA, GWA, SMGW);
             var steps = Obj("GWATutorial", _root).AddComponent<TUT1040_TileConnectingTutorialBlinking>();
-            steps.tutorialSteps = new List<TutorialStep> { Step(steps.gameObject, GWA, SMGW, Cell(2, 4), Cell(3, 3)) };
+            steps.tutorialSteps = new List<TutorialStep> { Step(steps.gameObject, GWA, SMGW, Cell(2, 4), Cell(4, 4)) };
             steps.tileToClickWhenDone = Marker("OpenGWA", _root, GWA);
-            Blink<TUT1015_BlinkOnMeterTileConnected>(_root, ControlBoxCharger, SMGW, Cell(9, 3), Cell(5, 3), "connectCharger").neededMeterTiles = 1;
+            Blink<TUT1015_BlinkOnMeterTileConnected>(_root, ControlBoxCharger, SMGW, Cell(6, 1), Cell(5, 3), "connectCharger").neededMeterTiles = 1;
             Blink<TUT1013_BlinkingOnSMGWConfigurated>(_root, ControlBoxPV, SMGW, Cell(2, 3), Cell(3, 3), "connectControlBox");
             Obj("ConfigurationPopUp", _root).AddComponent<TUT1023_TutorialSMGWConfigurationPopUp>().TutorialMapPopUp =
                 BoxAt("smgwConfigured", TilePos("SMGWMarker", _root, SMGW), P5010_PopUpType.Info);

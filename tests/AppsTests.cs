@@ -31,13 +31,13 @@ namespace Tests
 
         private static bool Shown(string _name) => EngineHost.AllGameObjects().Any(g => g.name == _name && g.activeInHierarchy);
 
-        // Stage 5 with SMGW–EMT, the gateway chain, the PV control box and the meter sending its readings.
-        private static void ConfiguredStage5()
+        // Stage 5 with SMGW–EMT, the gateway chain, both control boxes and the meter sending its readings; the EMT app open.
+        internal static void ConfiguredStage5()
         {
             TestWorld.Start();
             TestWorld.Run("press Stage5Button", "click 5 4", "wait 2");
             TestWorld.Run(GatewayChain);
-            TestWorld.Run("click 2 3", "click 3 3", "wait 5", "click 2 1", "click 3 2", "click 4 2", "wait 50",
+            TestWorld.Run("click 2 3", "click 3 3", "click 6 2", "click 6 1", "wait 5", "click 2 1", "click 3 2", "click 4 2", "wait 50",
                 "press EMTCloseButton", "press GWACloseButton", "click 4 5");
         }
 
@@ -104,15 +104,17 @@ namespace Tests
             E1010_Events.OnControlSettingsSendDone.Register((_pv, _charger, _on, _value, _max) => done.Add((_pv, _charger)));
             TestWorld.Run("press EMTControlButton", "wait 3");
             Assert.True(Find<APP3010_EmtAppView>().controlView.activeInHierarchy);
-            T2026_ControlBoxInstance pvBox = Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV);
+            T2026_ControlBoxInstance pvBox = Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV), chargerBox = Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxCharger);
 
             TestWorld.Run("press ChargerPlusButton", "press SendControlButton", "wait 5");
-            Assert.Empty(done);
-            Assert.Equal(0, pvBox.charger);
+            Assert.Equal(new[] { (false, true) }, done);
+            Assert.Equal((1, 0), (chargerBox.charger, pvBox.charger));
+            Animator charging = Find<ME1030_AnimCharger>().anim_Charger;
+            Assert.True(charging.GetBool("IsCharging") && charging.GetFloat("ChargingSpeed") > 0);
 
             TestWorld.Run("press PVToggle", "press SendControlButton", "wait 5");
-            Assert.Equal(new[] { (true, false) }, done);
-            Assert.True(pvBox.PVIsOn);
+            Assert.Equal(new[] { (false, true), (true, false) }, done);
+            Assert.True(pvBox.PVIsOn && !chargerBox.PVIsOn);
             Assert.True(Shown("PVIndicatorOn") && !Shown("PVIndicatorOff"));
             Assert.False(Find<APP3070_SendControlSettings>().btn_SendSettings.interactable);
         }

@@ -64,11 +64,11 @@ namespace Tests
             Assert.True(errors.NoConfigPopUp.isShowing);
             Assert.Same(Tiles.HAN[2], TileAt(6, 3));
 
-            // The PV meter's path ends in the SMGW's HAN port: the right pair on the wrong network.
-            TestWorld.Run("click 6 1", "click 6 2", "wait 1");
+            // The EMT's path runs through the SMGW's HAN port: the right pair on the wrong network.
+            TestWorld.Run("click 6 4", "click 5 5", "wait 1");
             Assert.True(errors.WrongNetworkPopUp.isShowing);
-            Assert.False(Link(Tiles.PVMeter, Tiles.SMGW).IsConnectedToCorrectExtenstion());
-            Assert.Same(Tiles.ConnectionError, TileAt(6, 1));
+            Assert.False(Link(Tiles.EMT, Tiles.SMGW).IsConnectedToCorrectExtenstion());
+            Assert.Same(Tiles.ConnectionError, TileAt(5, 5));
         }
 
         [Fact]
@@ -260,25 +260,26 @@ namespace Tests
         [Fact]
         public void MetersCountByDayAndNightTariffPVByDaylightAndTheChargerByItsValue()
         {
-            StartStage1();
-            TestWorld.Run("wait 2");
-            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading > 0);
+            // Night in stage 5: the night tariff, no PV.
+            AppsTests.ConfiguredStage5();
+            Assert.Equal(0, Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading);
+            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.SideTarifMeterReading > 0);
+
+            // PV on and the charger at 3, sent from the EMT's control view to both control boxes.
+            TestWorld.Run("press EMTControlButton", "wait 3", "press PVToggle", "press ChargerPlusButton", "press ChargerPlusButton",
+                "press ChargerPlusButton", "press SendControlButton", "wait 5");
+            float night = Tiles.ChargerMeter.UsageNightPercentage;
+            Assert.Equal(3 * 1440 * night / 480, Meter(Tiles.ChargerMeter).currentMinuteMeterUsage.TotalMeterReading, 4);
             Assert.Equal(0, Meter(Tiles.PVMeter).currentMinuteMeterUsage.TotalMeterReading);
 
-            // The control settings' delivery: PV on, charger at 3.
-            E1010_Events.OnControlSettingsSendDone.Invoke(true, true, true, 3, 4);
+            // Morning: the day tariff (from 6:00) and PV by daylight.
+            while (TS1020_TimeSystemModel.GetUnifiedDateTime().Hour < 7) TestWorld.Run("wait 1");
+            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading > 0);
+            Assert.Equal(0, Meter(Tiles.Meter).currentMinuteMeterUsage.SideTarifMeterReading);
+            Assert.Equal(3 * 1440 * (1 - night) / 960, Meter(Tiles.ChargerMeter).currentMinuteMeterUsage.TotalMeterReading, 4);
             double reading = Meter(Tiles.PVMeter).currentMinuteMeterReading.TotalMeterReading;
             TestWorld.Run("wait 1");
             Assert.True(Meter(Tiles.PVMeter).currentMinuteMeterReading.TotalMeterReading > reading);
-            float night = Tiles.ChargerMeter.UsageNightPercentage;
-            Assert.Equal(3 * 1440 * (1 - night) / 960, Meter(Tiles.ChargerMeter).currentMinuteMeterUsage.TotalMeterReading, 4);
-
-            // 22:00 on: the night tariff.
-            while (TS1020_TimeSystemModel.GetUnifiedDateTime().Hour < 22) TestWorld.Run("wait 1");
-            TestWorld.Run("wait 1");
-            Assert.Equal(0, Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading);
-            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.SideTarifMeterReading > 0);
-            Assert.Equal(0, Meter(Tiles.PVMeter).currentMinuteMeterUsage.TotalMeterReading);
         }
 
         [Fact]

@@ -168,12 +168,8 @@ namespace Tests
         [Fact]
         public void Stage5IsWonBySendingControlSettings_LaterLeadsToTheSmartGridStage()
         {
-            TestWorld.Start();
-            TestWorld.Run("press Stage5Button", "press Stage5IntroStart");
-
-            // What C4050 raises once the settings reached the control box.
-            E1010_Events.OnControlSettingsSendDone.Invoke(true, false, true, 0, 4);
-            TestWorld.Run("wait 2");
+            AppsTests.ConfiguredStage5();
+            TestWorld.Run("press EMTControlButton", "wait 3", "press PVToggle", "press SendControlButton", "wait 5");
             Assert.True(Done("SendControlSettings"));
             Assert.True(Active("Stage5WonText"));
 
