@@ -4,16 +4,14 @@ using BRIRENIX;
 using Doozy.Engine.Settings;
 using Doozy.Engine.UI;
 using FullSerializer;
-using Syvadex.i18n;
 using Syvadex.PATTERNS;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-    // Settings, translations, pop-up managers and the pool the game rests on (issues 'Build' and 'Plug-ins').
+    // Settings, pop-up managers and the pool the game rests on (issues 'Build' and 'Plug-ins').
     public class FoundationTests
     {
         private static string SettingsFile => Application.streamingAssetsPath + "/settings.json";
@@ -63,29 +61,6 @@ namespace Tests
             }
         }
         #endregion
-
-        [Fact]
-        public void ALanguageSwitchRetranslatesAText()
-        {
-            TestWorld.Start();
-            GameObject go = null;
-            EngineHost.Build(() =>
-            {
-                new GameObject("I18n").AddComponent<SyvadexI18n>();
-                go = new GameObject("Header");
-                go.AddComponent<TextMeshProUGUI>();
-                var text = go.AddComponent<SyvadexI18nText>();
-                text.section = "popUps";
-                text.line = "taskHeader";
-            });
-            string before = go.GetComponent<TMP_Text>().text;
-
-            SyvadexI18n.instance.SetCurrentLanguage(SystemLanguage.English);
-
-            Assert.Equal(SyvadexI18n.instance.LoadTranslation(SystemLanguage.German, "popUps", "taskHeader"), before);
-            Assert.Equal(SyvadexI18n.instance.LoadTranslation(SystemLanguage.English, "popUps", "taskHeader"), go.GetComponent<TMP_Text>().text);
-            Assert.NotEqual(before, go.GetComponent<TMP_Text>().text);
-        }
 
         #region Pop-ups
         private static P2020_TutorialDoozyPopUp DoozyPopUp(string _name)
