@@ -19,7 +19,8 @@ namespace Example
 
         public static void Main()
         {
-            Start();
+            // As a player's data folder, it keeps PlayerPrefs (the EULA acceptance) from one start to the next.
+            Start(Path.Combine(AppContext.BaseDirectory, "PersistentData"));
             string line;
             while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
             {
@@ -28,9 +29,10 @@ namespace Example
         }
 
         // A fresh world with the scenes registered; the start scene is loaded once this returns.
-        public static void Start()
+        public static void Start(string _persistentDataPath = null)
         {
             EngineHost.Reset();
+            if (_persistentDataPath != null) EngineHost.PersistentDataPath = _persistentDataPath;
             ExampleScenes.Register();
             ExampleScenes.BuildPersistent();
             EngineHost.Step(FramesBetweenCommands);
