@@ -156,7 +156,7 @@ namespace Example
                 stepper.maxNumber = 4;
                 stepper.btn_Increase = Button("ChargerPlusButton", stepper.gameObject, "+", null);
                 stepper.btn_Decrease = Button("ChargerMinusButton", stepper.gameObject, "-", null);
-                stepper.i18n_Number = I18nText("ChargerValueText", stepper.gameObject);
+                stepper.i18n_Number = I18n("ChargerValueText", stepper.gameObject);
                 settings.btn_SendSettings = Button("SendControlButton", controlView, "Send settings", settings.SendControlSettings);
                 settings.anim_Charger = UiObj("AppChargerAnimation", controlView).AddComponent<Animator>();
                 settings.chargerAnimationMinSpeed = 0.5f;
@@ -244,8 +244,8 @@ namespace Example
                 P1014_ControlBoxPopUp box = system.controlboxInfo = UiObj("EndUserControlBox", view.systemView).AddComponent<P1014_ControlBoxPopUp>();
                 box.ShowChargerValues = box.ShowPVValues = true;
                 box.chargerTile = _tiles.ChargerMeter;
-                box.i18n_MeterValue = I18nText("EndUserChargerValue", box.gameObject);
-                box.i18n_MeterUnit = I18nText("EndUserChargerUnit", box.gameObject);
+                box.i18n_MeterValue = I18n("EndUserChargerValue", box.gameObject);
+                box.i18n_MeterUnit = I18n("EndUserChargerUnit", box.gameObject);
                 box.txt_PVSetting = Text("EndUserPVSetting", box.gameObject, "");
             }
 
@@ -368,22 +368,8 @@ namespace Example
                 return view;
             }
 
-            private static TextMeshProUGUI Text(string _name, GameObject _parent, string _text)
-            {
-                var text = UiObj(_name, _parent).AddComponent<TextMeshProUGUI>();
-                text.text = _text;
-                return text;
-            }
-
-            private static SyvadexI18nText I18nText(string _name, GameObject _parent)
-            {
-                GameObject go = UiObj(_name, _parent);
-                go.AddComponent<TextMeshProUGUI>();
-                return go.AddComponent<SyvadexI18nText>();
-            }
-
             private static SyvadexI18nTextFromIdentifier IdentifierText(string _name, GameObject _parent)
-                => I18nText(_name, _parent).gameObject.AddComponent<SyvadexI18nTextFromIdentifier>();
+                => I18n(_name, _parent).gameObject.AddComponent<SyvadexI18nTextFromIdentifier>();
 
             private static Button Button(string _name, GameObject _parent, string _label, UnityAction _onClick)
             {
@@ -413,8 +399,8 @@ namespace Example
             private static P1013_SMGWPopUpMeterInfo MeterInfo(GameObject _go)
             {
                 var info = _go.AddComponent<P1013_SMGWPopUpMeterInfo>();
-                info.i18n_MeterLabel = I18nText(_go.name + "Label", _go);
-                info.i18n_meterValue = I18nText(_go.name + "Value", _go);
+                info.i18n_MeterLabel = I18n(_go.name + "Label", _go);
+                info.i18n_meterValue = I18n(_go.name + "Value", _go);
                 return info;
             }
 
@@ -442,13 +428,13 @@ namespace Example
                 fill.i18N_yearlyTranslationID = Identifier("meterLog", "yearlyBilling");
                 fill.i18N_monthlyTranslationID = Identifier("meterLog", "monthlyBilling");
                 fill.txt_OBISCode = Text("RowObisCode", row, "");
-                fill.i18N_Unit = I18nText("RowUnit", row);
-                fill.i18n_TotalMeterValue = I18nText("RowTotalValue", row);
-                fill.i18n_TotalMeterUsage = I18nText("RowTotalUsage", row);
+                fill.i18N_Unit = I18n("RowUnit", row);
+                fill.i18n_TotalMeterValue = I18n("RowTotalValue", row);
+                fill.i18n_TotalMeterUsage = I18n("RowTotalUsage", row);
                 fill.ctn_MainMeterUsage = UiObj("RowMainUsage", row);
                 fill.ctn_SideMeterUsage = UiObj("RowSideUsage", row);
-                fill.i18n_MainMeterUsage = I18nText("RowMainUsageValue", fill.ctn_MainMeterUsage);
-                fill.i18n_SideMeterUsage = I18nText("RowSideUsageValue", fill.ctn_SideMeterUsage);
+                fill.i18n_MainMeterUsage = I18n("RowMainUsageValue", fill.ctn_MainMeterUsage);
+                fill.i18n_SideMeterUsage = I18n("RowSideUsageValue", fill.ctn_SideMeterUsage);
                 return row;
             }
 
@@ -475,7 +461,7 @@ namespace Example
             {
                 _meterName = IdentifierText(_name + "MeterName", _view);
                 _meterId = Text(_name + "MeterId", _view, "");
-                _unit = I18nText(_name + "Unit", _view);
+                _unit = I18n(_name + "Unit", _view);
                 _viewport = UiObj(_name + "Viewport", _view).GetComponent<RectTransform>();
                 _viewport.sizeDelta = new Vector2(600, 300);
                 _content = UiObj(_name + "Content", _viewport.gameObject).GetComponent<RectTransform>();

@@ -617,21 +617,6 @@ namespace Example
         private static T3010_TilePosition TilePos(string _name, GameObject _parent, Vector3Int _cell)
             => Marker(_name, _parent, _cell).gameObject.AddComponent<T3010_TilePosition>();
 
-        private static TextMeshProUGUI Text(string _name, GameObject _parent, string _text = "")
-        {
-            var text = UiObj(_name, _parent).AddComponent<TextMeshProUGUI>();
-            text.text = _text;
-            return text;
-        }
-
-        private static SyvadexI18nText I18n(string _name, GameObject _parent, string _section = null, string _line = null)
-        {
-            var text = Text(_name, _parent).gameObject.AddComponent<SyvadexI18nText>();
-            text.section = _section;
-            text.line = _line;
-            return text;
-        }
-
         private static SyvadexI18nReference Ref(string _section, string _line) => new SyvadexI18nReference { section = _section, line = _line };
 
         // A tutorial box at a map cell (or where the caller puts it); the text is tutorial/_line.

@@ -125,7 +125,7 @@ namespace Example
                     Set(button, "group", group);
                     Set(button, "isOn", language == SystemLanguage.German);
                 }
-                I18nText("TaskHeader", _canvas).SetSectionAndLine("popUps", "taskHeader");
+                I18n("TaskHeader", _canvas).SetSectionAndLine("popUps", "taskHeader");
 
                 var identifier = ScriptableObject.CreateInstance<SyvadexTranslationIdentifier>();
                 Set(identifier, "section", "popUps");
@@ -133,7 +133,7 @@ namespace Example
                 var holder = ScriptableObject.CreateInstance<SyvadexTranslationIdentifierHolder>();
                 Set(holder, "defaultIdentifier", identifier);
                 Set(holder, "translationIdentifier", identifier);
-                Set(I18nText("EulaHeader", _eulaWindow).gameObject.AddComponent<SyvadexI18nTextFromIdentifier>(), "identifier", holder);
+                Set(I18n("EulaHeader", _eulaWindow).gameObject.AddComponent<SyvadexI18nTextFromIdentifier>(), "identifier", holder);
 
                 GameObject toggle = UiObj("EditModeToggle", _canvas);
                 toggle.AddComponent<Image>();
@@ -143,13 +143,6 @@ namespace Example
                 // The asset's inspector: the typed text goes into the identifier, the button saves it.
                 UiObj("TranslationInput", editMode.OnState).AddComponent<TMP_InputField>().onValueChanged.AddListener(_text => Set(identifier, "text", _text));
                 MakeButton("SaveTranslationButton", editMode.OnState, "Save").onClick.AddListener(identifier.SaveTranslation);
-            }
-
-            private static SyvadexI18nText I18nText(string _name, GameObject _parent)
-            {
-                GameObject go = UiObj(_name, _parent);
-                go.AddComponent<TextMeshProUGUI>();
-                return go.AddComponent<SyvadexI18nText>();
             }
 
             // The start map (its own tilemap keeper) whose base layer the screensaver clears and redraws.
