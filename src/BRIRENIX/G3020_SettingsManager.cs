@@ -9,16 +9,6 @@ namespace BRIRENIX
     public class G3020_SettingsManager : SyvadexGameSettingManager<G3021_Settings>
     {
         #region Public
-        /// <summary>
-        /// Also works before this component's Awake: the scene's manager is looked up and loads
-        /// its settings on first use.
-        /// </summary>
-        public new static G3021_Settings GetSettings()
-        {
-            if (instance == null) instance = FindObjectOfType<G3020_SettingsManager>();
-            return instance.Settings;
-        }
-
         public override G3021_Settings CreateNewSettings()
         {
             return new G3021_Settings

@@ -92,6 +92,8 @@ namespace Syvadex.GameSettings
         /// <returns>settings</returns>
         public static T GetSettings()
         {
+            // Found on first use, so settings can be read before the manager's Awake.
+            if (instance == null) instance = FindObjectOfType<SyvadexGameSettingManager<T>>();
             return instance.Settings;
         }
 
