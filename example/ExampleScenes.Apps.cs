@@ -64,6 +64,13 @@ namespace Example
                 view.startTAF7View = View("GWATAF7View", window, "GWA: TAF7");
                 view.sendWakeUpView = View("GWASendWakeUpView", window, "GWA: sending wake-up");
                 view.sendTAF7View = View("GWASendTAF7View", window, "GWA: sending TAF7");
+                // Wake-up and TAF7: from the sleep screen through the send screens back to sleep.
+                Button("GWAWakeUpButton", view.sleepView, "Wake up the SMGW", view.ShowStartWakeUpView);
+                Button("GWASendWakeUpButton", view.startWakeUpView, "Send wake-up", view.SendWakeUp);
+                Button("GWAWaitForTLSButton", view.sendWakeUpView, "Wait for TLS", view.ShowWaitForTLS);
+                Button("GWATAF7Button", view.waitForTLSView, "TAF7", view.ShowStartTAF7View);
+                Button("GWASendTAF7Button", view.startTAF7View, "Send TAF7", view.SendTAF7);
+                Button("GWACloseConnectionButton", view.sendTAF7View, "Close connection", view.CloseConnection);
                 view.setupConfigView = View("GWAConfigView", window, "GWA: SMGW configuration");
                 Button("GWASendButton", view.setupConfigView, "Send configuration", view.SendConfig);
                 view.reconnectConfigView = View("GWAReconnectView", window, "GWA: no link to the SMGW, reconnect it");
@@ -410,6 +417,11 @@ namespace Example
                 list.model = _model;
                 list.entryPrefab = _row;
                 list.listParent = UiObj(_name, _view).transform;
+                // A scrolled list, back at its top each time its screen opens.
+                var top = _view.AddComponent<U4000_SetScrollbarOnEnable>();
+                top.scrollRect = list.listParent.gameObject.AddComponent<ScrollRect>();
+                top.setVertical = true;
+                top.valueToSet = 1;
                 list.entryPoolParent = UiObj(_name + "Pool", _view);
                 list.entryPoolParent.SetActive(false);
                 list.entryPoolItemsToPrepare = 0;

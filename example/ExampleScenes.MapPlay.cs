@@ -60,6 +60,12 @@ namespace Example
             encryption.configPaketPrefab = Package("ConfigPackage");
 
             Obj("MeterCounting").AddComponent<ME1010_CountMeterUp>();
+            // The garage of the charger's control box: its door opens when stage 4, which brings in the control boxes, starts.
+            var garage = UiObj("Garage", _canvas).AddComponent<C4070_ControlObjectsAppear>();
+            garage.GarageDoor = Text("GarageDoor", garage.gameObject, "garage door: closed").gameObject;
+            garage.GarageDoorOpen = Text("GarageDoorOpen", garage.gameObject, "garage door: open").gameObject;
+            garage.GarageDoorOpen.SetActive(false);
+            garage.stagesToAppearIn = new List<int> { 4 };
             Obj("ScreenSpaceTranslator").AddComponent<M2030_TilemapScreenSpaceTranslator>().scaler = _canvas.GetComponent<CanvasScaler>();
 
             var board = UiObj("MapPlayBoard", _canvas).AddComponent<MapPlayBoard>();

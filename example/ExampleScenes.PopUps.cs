@@ -9,6 +9,7 @@ using Doozy.Engine.UI;
 using Syvadex.i18n;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
@@ -178,6 +179,23 @@ namespace Example
             component.clickHint.startOnEnable = false;
             component.clickHint.clickHint = Text("TutorialBoxHand", box, "click").gameObject;
             box.AddComponent<ME3011_HidePopUpOnMissionLogShow>().popUp = component;
+
+            // The orientator opens the box above its cell (pivot at the bottom edge), or on a side clear of the
+            // obstacles, with the tail towards the cell; the box then fades and grows in from that side.
+            var rect = box.GetComponent<RectTransform>();
+            rect.sizeDelta = new Vector2(3, 1.5f);
+            rect.pivot = new Vector2(0.5f, 0);
+            var orientator = component.orientator = box.AddComponent<P1021_TextBoxOrientator>();
+            orientator.Bounds = orientator.RaycastBlock = rect;
+            GameObject[] Tail(string _side, string _mark) => new[] { Text("TutorialBoxTail" + _side, box, _mark).gameObject };
+            orientator.TailBelow = Tail("Below", "v");
+            orientator.TailOnTop = Tail("OnTop", "^");
+            orientator.TailRight = Tail("Right", ">");
+            orientator.TailLeft = Tail("Left", "<");
+            var appear = orientator.appearAnim = box.AddComponent<SyvadexTextBoxAppearAnimation>();
+            appear.toFade = component.canvasGroup;
+            appear.toScale = rect;
+            appear.OnDone = new UnityEvent();
             return box;
         }
 
@@ -294,6 +312,11 @@ namespace Example
             manager.Score = UiObj("Score", _canvas).AddComponent<SC1010_Score>();
             manager.Score.txt_Percent = Text("ScorePercent", manager.Score.gameObject, "0%");
             manager.Score.bar_PointBar = UiObj("ScoreBar", manager.Score.gameObject).AddComponent<Slider>();
+            // The score panel along the top left of the screen: tutorial boxes keep clear of it.
+            var panel = (RectTransform)manager.Score.transform;
+            panel.sizeDelta = new Vector2(960, 320);
+            panel.position = new Vector3(480, 920, 0);
+            panel.gameObject.AddComponent<P1023_TextBoxObstacle>();
             GameObject point = PointTargets(manager, _canvas, "ScoreTarget");
             manager.SecurityPointPrefab = manager.ClimatePointPrefab = point;
             var none = new P3020_ScoreDescriptionPopUp();
@@ -315,6 +338,7 @@ namespace Example
             blink.button = legendButton;
             blink.blinkAnim = Text("LegendButtonBlink", legendButton.gameObject, "!").gameObject;
             blink.activateOnlyUntilStage = 2;
+            legendButton.onClick.AddListener(blink.StopBlink);
         }
 
         // Sets the point prefab and the canvas fields shared by MI2040 and SC1010_ScoreManager; returns the prefab.
@@ -336,7 +360,7 @@ namespace Example
 
         #region Stage display and stage buttons
 
-        // ST4030 label and a done/partly image per stage, ST4101 a toggle per stage, ST3040 a stage-6
+        // ST4030 label and a done/partly image per stage, ST4101 a toggle per stage showing its mark, ST3040 a stage-6
         // note, St4040 the next-stage button after staying, ST4200 a button skipping to the next stage.
         private static void StageDisplay(GameObject _canvas)
         {
@@ -355,9 +379,11 @@ namespace Example
                 var specific = UiObj("Stage" + stage + "Toggle", toggles.gameObject).AddComponent<ST4101_StageSpecific>();
                 specific.Level = stage;
                 specific.group = toggles;
-                specific.StageSpecifics = new GameObject[0];
+                specific.StageSpecifics = new[] { Text("Stage" + stage + "Selected", specific.gameObject, "stage " + stage + " selected").gameObject };
+                specific.StageSpecifics[0].SetActive(false);
                 specific.Toggle = specific.gameObject.AddComponent<Toggle>();
                 specific.Toggle.group = toggles;
+                specific.Toggle.onValueChanged.AddListener(specific.SetStageActive);
             }
             display.ctn_stage6Object = Text("Stage6Available", display.gameObject, "stage 6 available").gameObject;
 

@@ -78,6 +78,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ATutorialBoxWhoseUpperSideTheScorePanelCoversOpensToTheRightWithItsTailTowardsTheCell()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage4Button", "press Stage4IntroStart", "wait 1");
+
+            string shown = TestWorld.Run("show");
+            Assert.Contains("text TutorialBoxText: Verbinde den Gateway-Administrator mit dem Gateway.", shown);
+            Assert.Contains("text TutorialBoxTailLeft: <", shown);
+            Assert.DoesNotContain("TutorialBoxTailBelow", shown);
+            var box = (RectTransform)EngineHost.AllGameObjects().First(g => g.name == "TutorialBox(Clone)").transform;
+            var corners = new Vector3[4];
+            box.GetWorldCorners(corners);
+            Assert.Equal(M2010_TilemapKeeper.GetPositionTilemap().CellToWorld(Cell(1, 5)).x, corners[0].x, 3);
+        }
+
+        [Fact]
         public void AfterIdleTimeAReminderThenTheTimeOutCountdownThenARestart_AClickResetsTheTimer()
         {
             TestWorld.Start();
