@@ -55,16 +55,6 @@ namespace DG.Tweening
 
     public abstract class Tweener : Tween { }
 
-    public static class TweenSettingsExtensions
-    {
-        // Called once, right after the end value is set.
-        public static T OnComplete<T>(this T _tween, TweenCallback _action) where T : Tween
-        {
-            _tween.onComplete = _action;
-            return _tween;
-        }
-    }
-
     // Hidden object whose Update moves every running tween; made again after the world is reset.
     internal sealed class TweenRunner : MonoBehaviour
     {

@@ -15,12 +15,7 @@ namespace UnityEngine
         internal virtual void OnDetach() { }
 
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public Component GetComponent(Type type) => m_go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_go.TryGetComponent(out component);
         public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_go.GetComponentInChildren(type, includeInactive);
-        public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines and yield instructions (Coroutine, WaitForSeconds, WaitUntil, ...) (plain replacement for the engine; not Unity's code).
+// Stand-in for Unity's coroutines and yield instructions (Coroutine, WaitForSeconds, WaitForEndOfFrame) (plain replacement for the engine; not Unity's code).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,43 +13,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    // Yielded as an IEnumerator: MoveNext keeps the coroutine waiting while keepWaiting is true.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float m_WaitUntil = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_WaitUntil) return true;
-                m_WaitUntil = -1;
-                return false;
-            }
-        }
-    }
 
     // A running coroutine: a stack of nested enumerators and what the top one waits for.
     public sealed class Coroutine : YieldInstruction

@@ -171,7 +171,6 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> LiveObjects() => s_objects.Where(g => !g.m_destroyed);
         private static bool InPrefab(GameObject _g) => _g.m_transform.root.m_go.m_prefab;
         private static GameObject FindActive(string _name) => LiveObjects().LastOrDefault(g => g.m_name == _name && IsLive(g));
-        internal static int RootIndex(Transform _t) => LiveObjects().Where(g => g.m_transform.m_parent is null).ToList().IndexOf(_t.m_go);
 
         internal static IEnumerable<Object> FindAll(Type _type, bool _includeInactive)
         {

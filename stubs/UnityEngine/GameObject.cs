@@ -27,7 +27,6 @@ namespace UnityEngine
             EngineHost.s_objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => m_transform;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy
@@ -80,11 +79,9 @@ namespace UnityEngine
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
             Subtree(includeInactive).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Subtree(includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
 
         // Depth first, self first; inactive objects (and what is under them) only when asked.

@@ -105,7 +105,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             EngineHost.s_pendingDestroy.Add((obj, Time.time + t));
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

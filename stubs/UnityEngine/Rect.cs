@@ -18,8 +18,6 @@ namespace UnityEngine
         public float xMax => Math.Max(x, x + width);
         public float yMax => Math.Max(y, y + height);
         public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
-        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
         public bool Equals(Rect o) => x == o.x && y == o.y && width == o.width && height == o.height;
         public override bool Equals(object o) => o is Rect r && Equals(r);
         public override int GetHashCode() => HashCode.Combine(x, y, width, height);
@@ -37,8 +35,6 @@ namespace UnityEngine
         public int xMax => Math.Max(position.x, position.x + size.x);
         public int yMax => Math.Max(position.y, position.y + size.y);
         public int zMax => Math.Max(position.z, position.z + size.z);
-        public Vector3Int min => new Vector3Int(xMin, yMin, zMin);
-        public Vector3Int max => new Vector3Int(xMax, yMax, zMax);
         // Every cell from min (inclusive) to max (exclusive), x fastest, then y, then z.
         public IEnumerable<Vector3Int> allPositionsWithin
         {

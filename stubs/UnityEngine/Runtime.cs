@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)s_time;
         public static float deltaTime => s_deltaTime;
-        public static float unscaledTime => (float)s_unscaledTime;
         public static float unscaledDeltaTime => s_unscaledDeltaTime;
         public static float realtimeSinceStartup => (float)s_unscaledTime; // simulated (unscaled frame time), so runs repeat exactly
         public static int frameCount => s_frameCount;
@@ -99,7 +98,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
         public static Object Load(string path) => s_assets.TryGetValue(path, out var o) && o ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
 
@@ -110,13 +108,7 @@ namespace UnityEngine
         internal static void Reset() { width = 1920; height = 1080; }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
-    public struct Touch
-    {
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-    }
+    public struct Touch { }
 
 
     // Mouse and touch state for the current frame, set by the host (EngineHost.ClickWorld / ClickUI).
@@ -127,10 +119,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static bool anyKey => s_held[0] || s_held[1] || s_held[2] || s_down[0];
         public static Touch[] touches => (Touch[])s_touches.Clone();
-        public static int touchCount => s_touches.Length;
         public static bool GetMouseButtonDown(int button) => s_down[button];
-        public static bool GetMouseButton(int button) => s_held[button];
-        public static bool GetMouseButtonUp(int button) => s_up[button];
         // A click as seen during one frame: pressed and released.
         internal static void Click(Vector3 _screen)
         {

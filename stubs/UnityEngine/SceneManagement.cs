@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
         internal int m_handle;
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public static bool operator ==(Scene a, Scene b) => a.m_handle == b.m_handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_handle != b.m_handle;
         public bool Equals(Scene o) => m_handle == o.m_handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => m_handle;
@@ -25,7 +23,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         internal static Scene s_active = new Scene { m_handle = 1, name = "", buildIndex = -1 };
         private static int s_nextHandle = 1;
-        public static Scene GetActiveScene() => s_active;
 
         public static void LoadScene(string sceneName)
         {

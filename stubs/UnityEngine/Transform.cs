@@ -41,15 +41,12 @@ namespace UnityEngine
             m_parent = _p is null || _p.m_destroyed ? null : _p;
             m_parent?.m_children.Add(this);
         }
-        public int GetSiblingIndex() => m_parent is null ? EngineHost.RootIndex(this) : m_parent.m_children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (m_parent is null) return;
             m_parent.m_children.Remove(this);
             m_parent.m_children.Insert(Math.Clamp(index, 0, m_parent.m_children.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         // Finds a direct child by name, or a path "a/b/c" below this transform.
         public Transform Find(string n)
         {
@@ -80,9 +77,7 @@ namespace UnityEngine
 
         #region Placement
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
-        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-        public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => m_parent is null ? m_localPosition : m_parent.TransformPoint(m_localPosition);
@@ -121,8 +116,6 @@ namespace UnityEngine
         // Point in the parent's space from which anchoredPosition is measured.
         private Vector2 AnchorReference { get { Rect r = ParentRect; Vector2 a = m_anchorMin + Vector2.Scale(m_anchorMax - m_anchorMin, m_pivot); return r.position + Vector2.Scale(r.size, a); } }
 
-        public Vector2 anchorMin { get => m_anchorMin; set => SetKeepingAnchored(() => m_anchorMin = value); }
-        public Vector2 anchorMax { get => m_anchorMax; set => SetKeepingAnchored(() => m_anchorMax = value); }
         public Vector2 pivot { get => m_pivot; set => SetKeepingAnchored(() => m_pivot = value); }
         public Vector2 sizeDelta { get => m_sizeDelta; set => m_sizeDelta = value; }
         public Vector2 anchoredPosition

@@ -13,7 +13,6 @@ namespace UnityEngine
         public float length { get; }
         public float normalizedTime { get; }
         public int fullPathHash => hash;
-        public bool IsName(string name) => Animator.StringToHash(name) == hash;
     }
 
     // No clips: keeps the state last played (each lasting stateLength seconds) and the parameters

@@ -35,26 +35,5 @@ namespace UnityEngine
             Array.Sort(this.colorKeys, (a, b) => a.time.CompareTo(b.time));
             Array.Sort(this.alphaKeys, (a, b) => a.time.CompareTo(b.time));
         }
-
-        public Color Evaluate(float time)
-        {
-            Color c = Sample(colorKeys.Length, i => colorKeys[i].time, i => colorKeys[i].color, time);
-            Color a = Sample(alphaKeys.Length, i => alphaKeys[i].time, i => new Color(0, 0, 0, alphaKeys[i].alpha), time);
-            return new Color(c.r, c.g, c.b, a.a);
-        }
-
-        // Blend: linear between the two keys around the time; Fixed: the first key after the time.
-        private Color Sample(int _count, Func<int, float> _time, Func<int, Color> _value, float _t)
-        {
-            if (_count == 0) return Color.white;
-            for (int i = 0; i < _count; i++)
-            {
-                if (_t > _time(i) || (mode == GradientMode.Fixed && _t == _time(i) && i < _count - 1)) continue;
-                if (i == 0 || mode == GradientMode.Fixed) return _value(i);
-                float span = _time(i) - _time(i - 1);
-                return Color.Lerp(_value(i - 1), _value(i), span > 0 ? (_t - _time(i - 1)) / span : 1f);
-            }
-            return _value(_count - 1);
-        }
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
         public float widthMultiplier { get => m_WidthMultiplier; set => m_WidthMultiplier = value; }
         public Gradient colorGradient { get => m_ColorGradient; set => m_ColorGradient = value; }
 
-        public Vector3 GetPosition(int index) => m_Positions[index];
         // Takes at most positionCount points; positionCount is not changed.
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
     }
@@ -64,7 +63,6 @@ namespace UnityEngine
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.white;
     }

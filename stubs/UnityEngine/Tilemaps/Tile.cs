@@ -19,7 +19,6 @@ namespace UnityEngine.Tilemaps
         [SerializeField] private Color m_Color = Color.white;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Color color { get => m_Color; set => m_Color = value; }
 
         public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
         {

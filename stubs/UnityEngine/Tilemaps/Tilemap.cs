@@ -61,9 +61,6 @@ namespace UnityEngine.Tilemaps
             tileData[position] = data;
         }
 
-        public Sprite GetSprite(Vector3Int position) => tileData.TryGetValue(position, out TileData d) ? d.sprite : null;
-        public Color GetColor(Vector3Int position) => tileData.TryGetValue(position, out TileData d) ? d.color : Color.white;
-
         // Smallest box holding every set tile (size 0 when empty).
         public BoundsInt cellBounds
         {
@@ -101,8 +98,6 @@ namespace UnityEngine.Tilemaps
     {
         private readonly Tilemap map;
         internal ITilemap(Tilemap _map) { map = _map; }
-        public TileBase GetTile(Vector3Int position) => map.GetTile(position);
-        public T GetTile<T>(Vector3Int position) where T : TileBase => map.GetTile<T>(position);
         public void RefreshTile(Vector3Int position) => map.RefreshTile(position);
     }
 }

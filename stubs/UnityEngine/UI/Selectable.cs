@@ -140,8 +140,6 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Value;
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
         public float value { get => m_Value; set => Set(value, true); }
 
         private void Set(float _value, bool _notify)
