@@ -114,7 +114,7 @@ namespace UnityEngine
     // Mouse and touch state for the current frame, set by the host (EngineHost.ClickWorld / ClickUI).
     public static class Input
     {
-        internal static readonly bool[] s_down = new bool[3], s_held = new bool[3], s_up = new bool[3];
+        internal static readonly bool[] s_down = new bool[3], s_held = new bool[3];
         internal static Touch[] s_touches = new Touch[0];
         public static Vector3 mousePosition { get; internal set; }
         public static bool anyKey => s_held[0] || s_held[1] || s_held[2] || s_down[0];
@@ -124,9 +124,9 @@ namespace UnityEngine
         internal static void Click(Vector3 _screen)
         {
             mousePosition = _screen;
-            s_down[0] = s_held[0] = s_up[0] = true;
+            s_down[0] = s_held[0] = true;
         }
-        internal static void Clear() { Array.Clear(s_down); Array.Clear(s_held); Array.Clear(s_up); s_touches = new Touch[0]; }
+        internal static void Clear() { Array.Clear(s_down); Array.Clear(s_held); s_touches = new Touch[0]; }
         internal static void Reset() { Clear(); mousePosition = Vector3.zero; }
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine.Tilemaps
     public struct TileData
     {
         public Sprite sprite;
-        public Color color;
     }
 
     public abstract class TileBase : ScriptableObject
@@ -16,14 +15,12 @@ namespace UnityEngine.Tilemaps
     public class Tile : TileBase
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 
         public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
         {
             tileData.sprite = m_Sprite;
-            tileData.color = m_Color;
         }
     }
 }

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Tilemaps
 {
-    // Tiles by cell plus the sprite/colour each tile's GetTileData gave (nothing is drawn).
+    // Tiles by cell (nothing is drawn).
     // Layout comes from the Grid in the parents; coordinates include this object's position.
     public sealed class Tilemap : GridLayout
     {
         private readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
-        private readonly Dictionary<Vector3Int, TileData> tileData = new Dictionary<Vector3Int, TileData>();
         private ITilemap view;
 
         public Grid layoutGrid
@@ -38,7 +37,6 @@ namespace UnityEngine.Tilemaps
             if (tile == null)
             {
                 tiles.Remove(position);
-                tileData.Remove(position);
                 return;
             }
             tiles[position] = tile;
@@ -48,17 +46,13 @@ namespace UnityEngine.Tilemaps
         public void ClearAllTiles()
         {
             tiles.Clear();
-            tileData.Clear();
         }
 
-        // Asks the tile for its data again and keeps the result.
+        // Asks the tile for its data again (the sprite it would draw).
         public void RefreshTile(Vector3Int position)
         {
-            TileBase tile = GetTile(position);
-            if (tile == null) { tileData.Remove(position); return; }
-            TileData data = new TileData { color = Color.white };
-            tile.GetTileData(position, View, ref data);
-            tileData[position] = data;
+            TileData data = new TileData();
+            GetTile(position)?.GetTileData(position, View, ref data);
         }
 
         // Smallest box holding every set tile (size 0 when empty).
