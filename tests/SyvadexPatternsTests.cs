@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CP.ProChart;
 using FullSerializer;
+using Syvadex.Charts;
 using Syvadex.PATTERNS;
+using TMPro;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -32,6 +35,19 @@ namespace Tests
         }
 
         public class AudioLocator : StaticServiceLocator<IComparable> { }
+
+        // A bar chart's value labels showing each cell's value.
+        public class BarValueLabels : SyvadexBarChartLabelManager<TextMeshProUGUI>
+        {
+            public BarChart chart;
+            public ChartData2D data = new ChartData2D();
+            public List<TextMeshProUGUI> Values => valueLabels;
+            protected override BarChart barChart => chart;
+            protected override ChartData2D CurrentChartData => data;
+            protected override void SetValueLabel(TextMeshProUGUI _label, LabelPosition _position) => _label.text = _position.value.ToString();
+            protected override void SetXAxisLabel(int _labelNumber, TextMeshProUGUI _label, LabelPosition _position) { }
+            protected override void SetYAxisLabel(int _labelNumber, TextMeshProUGUI _label, LabelPosition _position) { }
+        }
         #endregion
 
         private static GameObject Prefab<T>(string _name) where T : Component
@@ -128,6 +144,27 @@ namespace Tests
             model.SetList(new[] { "cherry" });
             Assert.Equal("c cherry #1", Shown(list));
             Assert.Equal(2, list.headerPoolParent.GetComponentsInChildren<LetterHeader>(true).Count(_h => _h.letter != default));
+        }
+
+        [Fact]
+        public void EachCellOfAChartWithSeveralRowsShowsItsOwnValueLabel()
+        {
+            TestWorld.Start();
+            var chartObject = new GameObject("Chart");
+            chartObject.AddComponent<RectTransform>();
+            var labels = chartObject.AddComponent<BarValueLabels>();
+            labels.chart = chartObject.AddComponent<BarChart>();
+            labels.labelTemplate = labels.xAxisLabelTemplate = labels.yAxisLabelTemplate = Prefab<TextMeshProUGUI>("Label");
+            labels.valueAxisLabelParent = labels.xAxisLabelParent = labels.yAxisLabelParent = chartObject.transform;
+            for (int row = 0; row < 2; row++)
+                for (int column = 0; column < 3; column++)
+                    labels.data[row, column] = row * 3 + column + 1;
+            labels.chart.SetValues(ref labels.data);
+
+            EngineHost.Step();
+
+            var shown = labels.Values.Where(_label => _label.gameObject.activeSelf).Select(_label => _label.text).OrderBy(_text => _text);
+            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6" }, shown);
         }
 
         [Fact]

@@ -120,9 +120,8 @@ namespace Syvadex.Charts
         protected virtual void SetValue(int _row, int _column)
         {
             var position = GetLabelPosition(_row, _column);
-            // Pool index is row plus column, so distinct cells can share one label; row one column
-            // zero and row zero column one both use index one.
-            var currentLabel = GetOrCreateLabel(ref valueLabels, _row + _column, labelTemplate, valueAxisLabelParent);
+            // One pool index per cell, in the order SetLabels walks them: column by column, row by row.
+            var currentLabel = GetOrCreateLabel(ref valueLabels, _column * CurrentChartData.Rows + _row, labelTemplate, valueAxisLabelParent);
             
             // A null position hides that label instead of placing it.
             if (position != null)
@@ -138,9 +137,8 @@ namespace Syvadex.Charts
             }
 
             //deactivate labels not used by the current chart data
-            int dataCount = CurrentChartData.Columns;
-            // Labels at index Columns or above are hidden after each cell, so with three columns
-            // index three and up stay off.
+            int dataCount = CurrentChartData.Columns * CurrentChartData.Rows;
+            // Labels past the last cell (index Columns times Rows and up) are hidden after each cell.
             if (valueLabels.Count > dataCount)
             {
                 for (int i = dataCount; i < valueLabels.Count; i++)
