@@ -15,6 +15,7 @@ namespace Tests
     public class FoundationTests
     {
         private static string SettingsFile => Application.streamingAssetsPath + "/settings.json";
+        private static G3021_Settings Saved() => fsJson.Deserialize<G3021_Settings>(File.ReadAllText(Application.persistentDataPath + "/settings.json"));
 
         #region Settings
         [Fact]
@@ -23,7 +24,7 @@ namespace Tests
             File.Delete(Path.Combine(EngineHost.StreamingAssetsPath, "settings.json"));
             TestWorld.Start();
 
-            var saved = fsJson.Deserialize<G3021_Settings>(File.ReadAllText(SettingsFile));
+            var saved = Saved();
             G3021_Settings defaults = G3020_SettingsManager.instance.CreateNewSettings();
             Assert.Equal(defaults.popUpAutoHideTime.Get(), saved.popUpAutoHideTime.Get());
             Assert.Equal(defaults.secondsPerMinute.Get(), saved.secondsPerMinute.Get());
@@ -36,9 +37,36 @@ namespace Tests
             TestWorld.Start();
             G3020_SettingsManager.GetSettings().startYear.Set(2031);
 
-            Example.ExampleProgram.Start();
+            Example.ExampleProgram.Start(Application.persistentDataPath);
 
             Assert.Equal(2031, G3020_SettingsManager.GetSettings().startYear.Get());
+        }
+
+        [Fact]
+        public void APlayerSavesToItsDataFolderNotIntoTheStreamingAssets()
+        {
+            TestWorld.Start();
+            G3020_SettingsManager.GetSettings().startYear.Set(2031);
+
+            Assert.False(File.Exists(SettingsFile));
+            Assert.Equal(2031, Saved().startYear.Get());
+        }
+
+        [Fact]
+        public void ASetStillSavesWhenAManagerCouldNeitherLoadNorCreateSettings()
+        {
+            TestWorld.Start();
+            var holder = new GameObject("NoSettings");
+            holder.SetActive(false);
+            var empty = holder.AddComponent<G3020_SettingsManager>();
+            empty.createIfCantLoad = false;
+            empty.path = "/missing.json";
+            holder.SetActive(true);
+
+            G3020_SettingsManager.GetSettings().startYear.Set(2031);
+
+            Assert.Null(empty.settings);
+            Assert.Equal(2031, Saved().startYear.Get());
         }
 
         [Fact]

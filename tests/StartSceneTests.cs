@@ -36,7 +36,7 @@ namespace Tests
 
             E1010_Events.OnSettingsChanged.Unregister(count);
             Assert.Equal(2, changes);
-            var saved = fsJson.Deserialize<G3021_Settings>(File.ReadAllText(Application.streamingAssetsPath + "/settings.json"));
+            var saved = fsJson.Deserialize<G3021_Settings>(File.ReadAllText(Application.persistentDataPath + "/settings.json"));
             Assert.False(saved.stage6IsActive.Get());
             Assert.Equal(0, saved.secondsPerDay.Get());
             Assert.False(Find("Stage6Button").activeSelf);

@@ -27,10 +27,11 @@ namespace UnityEngine
         public static float FrameStep { get; set; } = 0.02f;
         public static bool QuitRequested { get; internal set; }
         public static Exception LastException { get; internal set; }
+        // Application.persistentDataPath: a folder that exists, as Unity's does.
         public static string PersistentDataPath
         {
             get { if (s_dataPath == null) s_dataPath = NewTempDir(); return s_dataPath; }
-            set => s_dataPath = value;
+            set { Directory.CreateDirectory(value); s_dataPath = value; }
         }
         // Application.streamingAssetsPath: the output's StreamingAssets folder unless the host points it elsewhere.
         public static string StreamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");

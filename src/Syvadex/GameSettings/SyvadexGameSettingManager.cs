@@ -99,20 +99,22 @@ namespace Syvadex.GameSettings
 
         public virtual void Save()
         {
+            // A manager that neither loaded nor created settings has nothing to save.
+            if (settings == null) return;
             // The timestamp layout yyyyMMdd_HHmmss is what Load strips and parses; for example
             // 20240102_030405 becomes the number 20240102030405.
             settings.changedDate = DateTime.UtcNow.ToString("yyyyMMdd_HHmmss");
             var json = fsJson.Serialize(Settings, true);
 
-            // Desktop and iOS players write to persistentDataPath; every other platform writes
-            // into streamingAssetsPath.
-            var finalPath = Application.streamingAssetsPath + path;
+            // Players write to persistentDataPath, since their streamingAssetsPath is read-only;
+            // only the editors write into streamingAssetsPath.
+            var finalPath = Application.persistentDataPath + path;
             switch (Application.platform)
             {
-                case RuntimePlatform.OSXPlayer:
-                case RuntimePlatform.WindowsPlayer:
-                case RuntimePlatform.IPhonePlayer:
-                    finalPath = Application.persistentDataPath + path;
+                case RuntimePlatform.OSXEditor:
+                case RuntimePlatform.WindowsEditor:
+                case RuntimePlatform.LinuxEditor:
+                    finalPath = Application.streamingAssetsPath + path;
                     break;
             }
 
