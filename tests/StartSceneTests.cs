@@ -38,7 +38,7 @@ namespace Tests
             Assert.Equal(2, changes);
             var saved = fsJson.Deserialize<G3021_Settings>(File.ReadAllText(Application.persistentDataPath + "/settings.json"));
             Assert.False(saved.stage6IsActive.Get());
-            Assert.Equal(0, saved.secondsPerDay.Get());
+            Assert.Equal(144, saved.secondsPerDay.Get());
             Assert.False(Find("Stage6Button").activeSelf);
             TestWorld.Run("press Stage1Button");
             Assert.False(Find("Stage6Available").activeSelf);

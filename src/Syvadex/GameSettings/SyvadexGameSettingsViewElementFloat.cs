@@ -6,8 +6,8 @@ namespace Syvadex.GameSettings
     {
         protected override float ConvertStringToValue(string _input)
         {
-            // Unparsable input gives 0, which is saved as a real value.
-            float.TryParse(_input, out var value);
+            // Unparsable input keeps the stored value.
+            if (!float.TryParse(_input, out var value)) value = setting.Get();
             
             return value;
         }

@@ -6,8 +6,8 @@ namespace Syvadex.GameSettings
     {
         protected override int ConvertStringToValue(string _input)
         {
-            // Unparsable or out-of-range input gives 0, which is saved as a real value.
-            int.TryParse(_input, out var value);
+            // Unparsable input keeps the stored value.
+            if (!int.TryParse(_input, out var value)) value = setting.Get();
 
             return value;
         }
