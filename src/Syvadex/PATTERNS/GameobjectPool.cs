@@ -88,7 +88,12 @@ namespace Syvadex.PATTERNS
             // No null check here; a destroyed or null object fails on the transform access.
             if (_removeFromParent)
             {
-                // Fails if the pool parent has been destroyed.
+                // The pool parent may have been destroyed with its scene; a new one is created
+                // rather than failing.
+                if (poolParent == null)
+                {
+                    poolParent = new GameObject {name = "GameObjectPool"};
+                }
                 putBackGameObject.transform.SetParent(poolParent.transform);
             }
             if (_deactivateGameobject && putBackGameObject.activeSelf)
