@@ -203,6 +203,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ALineOpenedBeforeItsLinkIsReadyFinishesAndIsDrawnOnceTheLinkIsReady()
+        {
+            StartStage1();
+            TestWorld.Run("click 6 3", "wait 2");
+            C2010_Connection home = Link(Tiles.SMGW, Tiles.EndConsumer);
+            int done = 0;
+
+            home.Open(_ => done++);
+            Assert.Equal(1, done);
+
+            TestWorld.Run("click 3 3", "click 3 4", "click 2 5", "wait 30", "click 2 6", "click 3 6", "click 4 6", "wait 3",
+                "press EMTSendConfigButton", "wait 3", "press GWASendButton", "wait 3");
+            home.Open(_ => done++);
+            TestWorld.Run("wait 3");
+            Assert.Equal(2, done);
+            Assert.Equal(1, EngineHost.AllGameObjects().Count(g => g.activeInHierarchy && g.GetComponent<LineRenderer>()?.positionCount > 0));
+        }
+
+        [Fact]
         public void MeterReadingsTravelOnTheClockToTheSMGWAndOnToTheEMT()
         {
             StartStage1();

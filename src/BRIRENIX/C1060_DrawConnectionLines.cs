@@ -253,9 +253,12 @@ namespace BRIRENIX
         }
         public IEnumerator AnimateConnectionLine<T>(T _returnValue,Action<T> _AnimationDoneCallback, C2010_Connection _connection, Vector3Int _originPosition, LineRenderer _renderer)
         {
-            // With no changeable path the coroutine ends without calling the callback.
+            // With no changeable path nothing is drawn: the renderer goes back to the pool and the
+            // callback runs at once.
             if (_connection.GetChangeablePath() == null)
             {
+                lineDrawer.RemoveLine(_connection);
+                _AnimationDoneCallback?.Invoke(_returnValue);
                 yield break;
             }
             
@@ -273,8 +276,8 @@ namespace BRIRENIX
                 endPos = _connection.GetChangeablePathStart();
             }
 
-            // Only a correct and ready connection is drawn and animated; otherwise the callback is
-            // never called.
+            // Only a correct and ready connection is drawn and animated; otherwise the renderer goes
+            // back to the pool and the callback runs at once.
             if (_connection.IsCorrectAndReady())
             {
                 lineDrawer.DrawPathLines(_renderer, animatedPath, startPos, endPos,_connection.HasDashedLine());
@@ -326,6 +329,11 @@ namespace BRIRENIX
                 }
                 // The exact base width is set since the loop can end slightly short of the target.
                 lineDrawer.SetWidth(_renderer, lineWidth);
+            }
+            else
+            {
+                lineDrawer.RemoveLine(_connection);
+                _AnimationDoneCallback?.Invoke(_returnValue);
             }
         }
         public IEnumerator AnimateRemoveConnectionLine(C2010_Connection _connection, Action<C2010_Connection> _AnimationDoneCallback, Action<C2010_Connection> _RemoveLine, LineRenderer _renderer)
