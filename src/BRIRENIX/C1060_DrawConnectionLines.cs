@@ -68,8 +68,11 @@ namespace BRIRENIX
             }
             renderersList.Clear();
             renderers.Clear();
-            // Pooled renderers are only inactive objects here and are dropped from the queue
-            // without being destroyed.
+            // Pooled renderers are inactive objects; they are destroyed as well.
+            foreach (var pooled in usableRenderers)
+            {
+                Destroy(pooled.gameObject);
+            }
             usableRenderers.Clear();
         }
         public void RemoveLine(C2010_Connection _connection)
@@ -236,14 +239,13 @@ namespace BRIRENIX
         }
     }
     /// <summary>
-    /// The width state fields are shared, so overlapping animations on one animator overwrite each
-    /// other's starting width.
+    /// Each animation keeps its own current width, so overlapping animations on one animator don't
+    /// change each other's width; the base width is the drawer's lineWidth.
     /// </summary>
     public class C1061_ConnectionLineAnimator
     {
         C1060_DrawConnectionLines lineDrawer;
-        private float lineWidth = 0.2f;
-        private float currentWidthPercent = 0.65f;
+        private float lineWidth => lineDrawer.lineWidth;
         private float defaultPercent = 1f;
         private float overshootPercent = 1.2f;
 
@@ -281,7 +283,7 @@ namespace BRIRENIX
             if (_connection.IsCorrectAndReady())
             {
                 lineDrawer.DrawPathLines(_renderer, animatedPath, startPos, endPos,_connection.HasDashedLine());
-                currentWidthPercent = 0.65f;
+                float currentWidthPercent = 0.65f;
                 lineDrawer.SetWidth(_renderer, lineWidth * currentWidthPercent);
                 
                 // Duration scales with cell count, e.g. 10 cells at speed 5 draws in 2 seconds.
@@ -344,7 +346,7 @@ namespace BRIRENIX
             //grow
             float lerpTime = 0.15f;
             float currentLerpTime = 0f;
-            currentWidthPercent = defaultPercent;
+            float currentWidthPercent = defaultPercent;
             while (currentLerpTime < lerpTime)
             {
                 currentLerpTime += Time.deltaTime;
