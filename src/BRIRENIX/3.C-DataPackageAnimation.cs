@@ -20,8 +20,9 @@ namespace BRIRENIX
             */
             if (package.connection.GetCompletePath() == null)
             {
-                // Leaving here skips the arrival callback, so the package stays in ActivePackages
-                // and its callback never runs.
+                // With no path to travel the package counts as arrived at once, so it leaves
+                // ActivePackages and its callback runs.
+                _AnimationDoneCallback.Invoke(package, _dataPaket);
                 yield break;
             }
 
@@ -73,9 +74,9 @@ namespace BRIRENIX
                 {
                     currentLerpTime += Time.deltaTime;
                     float t = currentLerpTime / lerpTime;
-                    // t may exceed 1 on the last frame; that frame still uses it, and StartPoint
-                    // then snaps to the exact cell.
-                    Vector3 position = Vector3.Slerp(StartPoint, TargetPoint, t);
+                    // t may exceed 1 on the last frame; Lerp clamps it, and StartPoint then snaps
+                    // to the exact cell.
+                    Vector3 position = Vector3.Lerp(StartPoint, TargetPoint, t);
 
                     if (_dataPaket == null)
                     {

@@ -80,8 +80,9 @@ namespace BRIRENIX
             {
                 //play animation for package disappear and wait
                 packageAnimator.Play("anim_packageDisappear");
-                // Reads the length of the state active in this frame, which may still be the
-                // previous state right after Play.
+                // The state info shows the new state only from the next frame, so its length is
+                // read after one frame.
+                yield return null;
                 yield return new WaitForSeconds(packageAnimator.GetCurrentAnimatorStateInfo(0).length);
             }
 

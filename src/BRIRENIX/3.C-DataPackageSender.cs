@@ -104,12 +104,11 @@ namespace BRIRENIX
                 C3030_DataPackageAnimationManager.PlayAnimationAndDestroy(_packageInstance);
             }
 
-            //Set data if exists at the target tile
+            //Set data if exists at the receiving tile
             if (_package.data != null)
             {
-                // Data is handed to the target endpoint even when the animation was reversed and
-                // the package actually ended at the start tile.
-                _package.connection.TargetObject.SetPackageData(_package.data);
+                // A reversed package ends at the start endpoint, so that one receives the data.
+                (_package.reversed ? _package.connection.StartObject : _package.connection.TargetObject).SetPackageData(_package.data);
             }
 
             //Invoke callback
