@@ -251,6 +251,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSMGWStillForwardsInTheNextStageAfterAStageChangeDuringADispatch()
+        {
+            StartStage1();
+            TestWorld.Run("click 4 4", "click 4 2", "wait 6", "press btn_StartPairing", "press btn_StartEncrypt", "wait 4", "press btn_DonePairing");
+            while (!Link(Tiles.GasMeter, Tiles.SMGW).ActivePackages.Any()) TestWorld.Run("wait 0.1");
+
+            TestWorld.Run("press SkipStageButton", "wait 1", "click 4 4", "click 4 2", "wait 30");
+
+            Assert.NotEmpty(Instance<T20231_EMTStage1to5TileInstance>(Tiles.EMT).GetRegularLogData());
+        }
+
+        [Fact]
         public void TheClockTicksAtTheSpeedsOfTheSettingsPausesAndResets()
         {
             TestWorld.Start();

@@ -23,6 +23,7 @@ public class C3010_DataPackageDispatcher : MonoBehaviour {
     private int currentDispatches = 0;
     
     private void OnEnable() {
+        E1010_Events.Reset.Register(Reset);
         E1010_Events.NewQuarterHour.Register(NewQuarterHour);
         E1010_Events.NewDateHour.Register(NewHour);
         E1010_Events.NewDay.Register(NewDay);
@@ -31,11 +32,20 @@ public class C3010_DataPackageDispatcher : MonoBehaviour {
     }
 
     private void OnDisable() {
+        E1010_Events.Reset.Unregister(Reset);
         E1010_Events.NewQuarterHour.Unregister(NewQuarterHour);
         E1010_Events.NewDateHour.Unregister(NewHour);
         E1010_Events.NewDay.Unregister(NewDay);
         E1010_Events.NewMonth.Unregister(NewMonth);
         E1010_Events.NewYear.Unregister(NewYear);
+    }
+
+    /// <summary>
+    /// Reset removes the connections and the packages on them, so no running dispatch will arrive.
+    /// </summary>
+    private void Reset() {
+        delayedPackages.Clear();
+        currentDispatches = 0;
     }
 
     private void NewQuarterHour(DateTime _newDateTime) {
