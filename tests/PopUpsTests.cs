@@ -40,6 +40,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ATutorialOpeningAnEmptyCellOpensNothing_ObjectsStillOpen()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage2Button");
+
+            E1010_Events.OnOpenObjectAtWorldSpace.Invoke(M2010_TilemapKeeper.GetPositionTilemap().CellToWorld(Cell(0, 0)));
+
+            Assert.Contains("text MeterPopUpReading: Zählerstand: 3500 kWh", TestWorld.Run("click 1 1", "show"));
+        }
+
+        [Fact]
         public void TheStageIntroStartsTheLevelWithBlinkingTilesATaskBoxAndNoHintWithoutAPath()
         {
             TestWorld.Start();

@@ -124,6 +124,8 @@ namespace BRIRENIX {
             // An existing pop-up at the cell is reused and only refilled.
             if ( ! PopUps.ContainsKey(_position))
             {
+                // A cell without a pop-up tile has no pop-up to create.
+                if (_tile == null) return;
                 InitObjectPopUp(_tile, _position, _map);
             }
 
