@@ -207,6 +207,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AMissionLogUpdateWhileTheStage5WinWaitsShowsTheFollowUpOnce()
+        {
+            AppsTests.ConfiguredStage5();
+            TestWorld.Run("press EMTControlButton", "wait 3", "press PVToggle", "press SendControlButton");
+            while (!Done("SendControlSettings")) TestWorld.Run("wait 0.1");
+
+            E1010_Events.OnMissionLogUpdated.Invoke();
+            TestWorld.Run("wait 5", "press Stage5WonOk", "wait 1");
+
+            Assert.Single(EngineHost.AllGameObjects(), g => g.name == "Stage5CompleteText" && g.activeInHierarchy);
+        }
+
+        [Fact]
         public void AStageOpenedWithItsSavedStateGetsItsConnectionsBack_NotWhenReachedFromTheStageBefore()
         {
             TestWorld.Start();

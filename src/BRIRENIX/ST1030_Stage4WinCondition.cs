@@ -62,6 +62,7 @@ namespace BRIRENIX
             {
                 popUp.Hide(false);
             }
+            displayed = true;
             StartCoroutine(WaitAndShowWinPopUp());  
         }
 
