@@ -23,6 +23,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNextStageFollowsAStageLoadedDirectlyByName()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage2Button");
+
+            E1010_Events.OnLoadStage.Invoke("4");
+            TestWorld.Run("press SkipStageButton");
+
+            Assert.Equal(5, ST4100_StageManager.GetCurrentStage().stageNumber);
+        }
+
+        [Fact]
         public void AClickOnAnEmptyCellPlacesAConnectionTile()
         {
             TestWorld.Start();

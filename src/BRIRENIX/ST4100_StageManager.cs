@@ -73,6 +73,7 @@ namespace BRIRENIX
 
         private void LoadStage(BRIRENIXStage _newStage)
         {
+            currentStage.isActive = false;
             currentStage = _newStage;
             _newStage.isActive = true;
 
