@@ -85,6 +85,18 @@ namespace Tests
         }
 
         [Fact]
+        public void EachOfTheSixHexNeighboursIsFoundOnce()
+        {
+            var cells = new List<Vector3Int>();
+            for (int x = 0; x < 5; x++)
+                for (int y = 0; y < 5; y++) cells.Add(new Vector3Int(x, y, 0));
+
+            List<Vector3Int> found = U1000_TilemapUtilities.FindAdjacentTiles(new Vector3Int(2, 2, 0), cells);
+            Assert.Equal(6, found.Distinct().Count());
+            Assert.Equal(6, found.Count);
+        }
+
+        [Fact]
         public void TheConnectionIDDoesNotDependOnTheOrderOfItsEnds()
         {
             var a = new Vector3Int(4, 3, 0);

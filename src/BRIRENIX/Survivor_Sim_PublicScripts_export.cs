@@ -64,7 +64,7 @@ namespace BRIRENIX {
 			if (searchCell.y != 0 && searchCell.y % 2 != 0)
 				searchCell.x += 1;
 			searchCell.y += 1;
-			if (IsTileInList(searchCell, candidates))
+			if (IsTileInList(searchCell, candidates) && !AdjacentTiles.Contains(searchCell))
 				AdjacentTiles.Add(searchCell);
 
 			return AdjacentTiles;
