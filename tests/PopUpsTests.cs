@@ -105,6 +105,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ATutorialBoxTakesTheSideAGoneObstacleFrees_ReordersToTheNextSide_AndKeepsASideForcedWhileDisabled()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage4Button", "press Stage4IntroStart", "wait 1");
+            var box = EngineHost.AllGameObjects().First(g => g.name == "TutorialBox(Clone)");
+            var orientator = box.GetComponent<P1021_TextBoxOrientator>();
+
+            Object.Destroy(EngineHost.AllGameObjects().First(g => g.name == "Score"));
+            Assert.Contains("text TutorialBoxTailBelow: v", TestWorld.Run("wait 1", "show"));
+            orientator.Reorder();
+            Assert.Contains("text TutorialBoxTailLeft: <", TestWorld.Run("show"));
+
+            orientator.ForceOrientation(P1021_Orientation.Left);
+            Vector3 left = box.transform.position;
+            orientator.enabled = false;
+            orientator.ForceOrientation(P1021_Orientation.Left);
+            orientator.enabled = true;
+            Assert.Equal(left, box.transform.position);
+        }
+
+        [Fact]
         public void AfterIdleTimeAReminderThenTheTimeOutCountdownThenARestart_AClickResetsTheTimer()
         {
             TestWorld.Start();

@@ -577,13 +577,13 @@ namespace BRIRENIX {
 		}
 
 		private void OnEnable() {
-			// ForceOrientation has already reset and moved the box, so it is only reset here if it
-			// was not forced by that call. A second reset would undo the move.
+			// ForceOrientation has already reset and moved the box, so it is only reset and moved here
+			// if it was not forced by that call. A second move would double the offset.
 			if (forceOrientation != P1021_Orientation.None) {
 				if (!hasForcedOrientation) {
 					ResetBox();
+					MoveBox(forceOrientation);
 				}
-				MoveBox(forceOrientation);
 			} else {
 				ResetBox();
 				MoveBox(P1021_Orientation.Up);
@@ -889,7 +889,7 @@ namespace BRIRENIX {
 		}
 
 		public void Reorder() {
-			GetReorderOrientation();
+			preferredOrientation = GetReorderOrientation();
 			CheckOverlap();
 		}
 
@@ -931,6 +931,11 @@ namespace BRIRENIX {
 			if (rect != null) {
 				P1020_Obstacles.instance.AddCanvasObstacle(rect);
 			}
+		}
+
+		void OnDestroy() {
+			if (P1020_Obstacles.instance != null)
+				P1020_Obstacles.instance.RemoveCanvasObstacle(GetComponent<RectTransform>());
 		}
 	}
 }
