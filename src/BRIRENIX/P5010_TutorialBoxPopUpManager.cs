@@ -92,7 +92,8 @@ namespace BRIRENIX
         protected override void HidePopUp(P5020_TutorialBoxPopUp _popUp)
         {
             // Remembered before hiding so ShowActionRecall can recreate this pop-up.
-            lastPopUp = null;
+            if (lastPopUp != null && lastPopUp.currentPopUp == _popUp)
+                lastPopUp = null;
             lastHiddenPopUp = _popUp;
             base.HidePopUp(_popUp);
             if (_popUp.instance == null)
@@ -129,7 +130,7 @@ namespace BRIRENIX
         {
             P5020_TutorialBoxPopUp popup = lastHiddenPopUp;
             if (popup != null && popup.hasActionRecall)
-                CreatePopUp(lastHiddenPopUp);
+                lastPopUp = CreatePopUp(lastHiddenPopUp);
         }
     }
 }
