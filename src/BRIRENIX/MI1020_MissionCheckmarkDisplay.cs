@@ -64,12 +64,12 @@ namespace BRIRENIX
         }
         
         /// <summary>
-        /// Stage load clears the check even for missions the manager marks done from earlier
-        /// levels, until re-enable.
+        /// Stage load clears the check, except for missions of earlier levels, which the manager
+        /// marks done.
         /// </summary>
         private void ResetMission()
         {
-            Check.SetActive(false);
+            Check.SetActive(mission != null && mission.level < ST4100_StageManager.GetCurrentStage().stageNumber);
         }
     }
 }
