@@ -49,6 +49,7 @@ public class ST1040_Stage6 : MonoBehaviour
         redispatchPopUp.onHidePopUp.Unregister(ShowRedispatch);
         redispatchPopUp.Hide();
         redispatchAufgabePopUp.Hide();
+        if (WinPopUp.hasShownPopUp) return;
         WinPopUp.Show();
         // The restart offer appears only after the win popup is hidden.
         WinPopUp.onHidePopUp.Register(()=> {
