@@ -40,6 +40,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ATutorialOpeningAnEmptyCellOpensNothing_ObjectsStillOpen()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage2Button");
+
+            E1010_Events.OnOpenObjectAtWorldSpace.Invoke(M2010_TilemapKeeper.GetPositionTilemap().CellToWorld(Cell(0, 0)));
+
+            Assert.Contains("text MeterPopUpReading: Zählerstand: 3500 kWh", TestWorld.Run("click 1 1", "show"));
+        }
+
+        [Fact]
         public void TheStageIntroStartsTheLevelWithBlinkingTilesATaskBoxAndNoHintWithoutAPath()
         {
             TestWorld.Start();
@@ -91,6 +102,27 @@ namespace Tests
             var corners = new Vector3[4];
             box.GetWorldCorners(corners);
             Assert.Equal(M2010_TilemapKeeper.GetPositionTilemap().CellToWorld(Cell(1, 5)).x, corners[0].x, 3);
+        }
+
+        [Fact]
+        public void ATutorialBoxTakesTheSideAGoneObstacleFrees_ReordersToTheNextSide_AndKeepsASideForcedWhileDisabled()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage4Button", "press Stage4IntroStart", "wait 1");
+            var box = EngineHost.AllGameObjects().First(g => g.name == "TutorialBox(Clone)");
+            var orientator = box.GetComponent<P1021_TextBoxOrientator>();
+
+            Object.Destroy(EngineHost.AllGameObjects().First(g => g.name == "Score"));
+            Assert.Contains("text TutorialBoxTailBelow: v", TestWorld.Run("wait 1", "show"));
+            orientator.Reorder();
+            Assert.Contains("text TutorialBoxTailLeft: <", TestWorld.Run("show"));
+
+            orientator.ForceOrientation(P1021_Orientation.Left);
+            Vector3 left = box.transform.position;
+            orientator.enabled = false;
+            orientator.ForceOrientation(P1021_Orientation.Left);
+            orientator.enabled = true;
+            Assert.Equal(left, box.transform.position);
         }
 
         [Fact]
@@ -193,6 +225,19 @@ namespace Tests
             Assert.True(Active("ToSmartgridText"));
             TestWorld.Run("press ToSmartgridNextStage");
             Assert.Equal(6, ST4100_StageManager.GetCurrentStage().stageNumber);
+        }
+
+        [Fact]
+        public void AMissionLogUpdateWhileTheStage5WinWaitsShowsTheFollowUpOnce()
+        {
+            AppsTests.ConfiguredStage5();
+            TestWorld.Run("press EMTControlButton", "wait 3", "press PVToggle", "press SendControlButton");
+            while (!Done("SendControlSettings")) TestWorld.Run("wait 0.1");
+
+            E1010_Events.OnMissionLogUpdated.Invoke();
+            TestWorld.Run("wait 5", "press Stage5WonOk", "wait 1");
+
+            Assert.Single(EngineHost.AllGameObjects(), g => g.name == "Stage5CompleteText" && g.activeInHierarchy);
         }
 
         [Fact]
