@@ -297,6 +297,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ADuplicateMapSingletonDestroysItselfAndLeavesTheLiveOne()
+        {
+            StartStage1();
+            var instances = M1010_ObjectTileInstances.instance;
+            var translator = M2030_TilemapScreenSpaceTranslator.instance;
+            EngineHost.Build(() =>
+            {
+                new GameObject("KeeperCopy").AddComponent<M2010_TilemapKeeper>();
+                new GameObject("TranslatorCopy").AddComponent<M2030_TilemapScreenSpaceTranslator>();
+                Object.Instantiate(instances.gameObject);
+            });
+
+            Assert.Contains("2,1 Connection=tile_Connection", TestWorld.Run("wait 1", "click 2 1", "show"));
+            Assert.Same(instances, M1010_ObjectTileInstances.instance);
+            Assert.Same(translator, M2030_TilemapScreenSpaceTranslator.instance);
+        }
+
+        [Fact]
         public void ALockIconPrefabWithoutItsComponentMakesNoIcon()
         {
             StartStage1();

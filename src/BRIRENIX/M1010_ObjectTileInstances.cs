@@ -17,12 +17,12 @@ namespace BRIRENIX
         public M1030_TileManagerModel model;
 
         /// <summary>
-        /// Clears the static even when a duplicate is destroyed, which would drop a reference to
-        /// the surviving instance.
+        /// Clears the static only when it is this object, so a destroyed duplicate keeps the
+        /// surviving instance.
         /// </summary>
         void OnDestroy()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
 
         private void Awake()

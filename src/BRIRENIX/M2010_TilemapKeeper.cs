@@ -18,7 +18,7 @@ namespace BRIRENIX
     
         void OnDestroy()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
 
         private void Awake()

@@ -14,7 +14,7 @@ namespace BRIRENIX
 
         void OnDestroy()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
 
         void Awake()

@@ -22,7 +22,7 @@ namespace BRIRENIX
         private void OnEnable()
         {
             // Only the first enabled instance becomes the static instance. A later one is ignored,
-            // yet its disable still clears instance.
+            // and its disable leaves instance alone.
             if (instance != null) return;
             instance = this;
             isReady = true;
@@ -30,7 +30,7 @@ namespace BRIRENIX
 
         private void OnDisable()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
 
         public ST3020_Stage6SMGWPopUpInfo GetInfo(Vector3Int _position)
