@@ -315,6 +315,19 @@ namespace Tests
         }
 
         [Fact]
+        public void InstancesDroppedOnAStageChangeTakeNoMoreConfigurationEvents()
+        {
+            StartStage1();
+            var old = Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV);
+
+            TestWorld.Run("press SkipStageButton");
+            E1010_Events.OnSMGWConfigurated.Invoke();
+
+            Assert.NotSame(old, Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV));
+            Assert.False(old.IsActive);
+        }
+
+        [Fact]
         public void ALockIconPrefabWithoutItsComponentMakesNoIcon()
         {
             StartStage1();

@@ -106,6 +106,7 @@ namespace BRIRENIX
     
         private void Clear()
         {
+            model.tileInstances.Values.ToList().ForEach(tileInstance => tileInstance.Release());
             model.tileInstances.Clear();
             model.meterInstances.Clear();
         }
@@ -113,7 +114,8 @@ namespace BRIRENIX
         private void InitObjectTiles()
         {
             // Replaces both dictionaries with new ones rather than clearing them, so lists handed
-            // out earlier keep the old contents.
+            // out earlier keep the old contents; the dropped instances no longer take game events.
+            model.tileInstances?.Values.ToList().ForEach(tileInstance => tileInstance.Release());
             InitObjectTiles(out model.tileInstances, out model.meterInstances);
         }
 

@@ -17,9 +17,14 @@ namespace BRIRENIX
 			RegisterEvents();
 		}
 		/// <summary>
-		/// The finalizer undoes RegisterEvents.
+		/// The finalizer undoes RegisterEvents. It cannot run while a game event still holds the
+		/// instance, so the index calls Release when it drops the instance.
 		/// </summary>
 		~T2000_BaseTileInstance ()
+		{
+			UnregisterEvents();
+		}
+		public void Release()
 		{
 			UnregisterEvents();
 		}
