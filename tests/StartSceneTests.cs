@@ -129,6 +129,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNightStaysDarkBetweenItsZenithAndDawn()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press SettingsToggle", "type nightZenith 9", "type dawnStart 13", "press Stage1Button", "wait 2");
+            var cycle = Find("DayNight").GetComponent<A1030_DayNightCycle>();
+
+            Assert.Equal(11, TS1020_TimeSystemModel.date.Hour);
+            Assert.True(cycle.nightColor == cycle.img_night.color);
+        }
+
+        [Fact]
         public void TheSMGWIconMovesToItsTileAppearsAndItsPopUpHides()
         {
             TestWorld.Start();

@@ -75,7 +75,8 @@ namespace BRIRENIX {
                 img_sunset.color = startColor;
             }
 
-            // With no else, hours outside both night ranges keep the last night tint. A range
+            // Hours from the night zenith to dawn start, also across midnight, keep the full night
+            // tint. Other hours outside both night ranges keep the last night tint. A range
             // crossing midnight (start above end) never matches.
             if (IsBetween(_hour, nightStart, nightZenith)) {
                 var percent = GetPercent(_hour, nightStart, nightZenith);
@@ -84,6 +85,9 @@ namespace BRIRENIX {
             else if (IsBetween(_hour, dawnStart, dawnEnd)){
                 var percent = GetPercent(_hour, dawnStart, dawnEnd);
                 LerpColorSmooth(img_night, nightColor, nightStartColor, percent);
+            }
+            else if ((_hour - nightZenith + 24) % 24 < (dawnStart - nightZenith + 24) % 24) {
+                LerpColorSmooth(img_night, nightStartColor, nightColor, 1);
             }
         }
 
