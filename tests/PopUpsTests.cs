@@ -112,6 +112,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AnIdleTimerKeptThroughItsRestartCountsAfreshAndTakesInputAgain()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage3Button");
+            EngineHost.Build(() => Object.DontDestroyOnLoad(new GameObject("KeptTimer").AddComponent<TS2010_NoActionTimer>().gameObject));
+            TestWorld.Run("wait 181");
+            int restarts = 0;
+            E1010_Events.OnRestart.Register(() => restarts++);
+
+            TestWorld.Run("wait 100", "click 0 0", "wait 100");
+
+            Assert.Equal(0, restarts);
+        }
+
+        [Fact]
         public void AConnectionAccomplishesItsMissionInTheLogTheNoticeAndTheMissionScore()
         {
             TestWorld.Start();

@@ -75,7 +75,7 @@ namespace BRIRENIX
             // shown.
             if (noActionTime >= timeTillLogout)
             {
-                noActionTime = 0;
+                ResetTimer();
                 TimerEnd();
                 return;
             }
