@@ -283,6 +283,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNightTariffStartsAt22()
+        {
+            StartStage1();
+            while (TS1020_TimeSystemModel.GetUnifiedDateTime().Hour < 22) TestWorld.Run("wait 1");
+            TestWorld.Run("wait 1");
+
+            Assert.Equal(22, TS1020_TimeSystemModel.GetUnifiedDateTime().Hour);
+            Assert.Equal(0, Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading);
+            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.SideTarifMeterReading > 0);
+        }
+
+        [Fact]
         public void AWorldPointMapsOntoAPortraitCanvas()
         {
             StartStage1();
