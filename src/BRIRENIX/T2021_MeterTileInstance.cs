@@ -16,6 +16,7 @@ namespace BRIRENIX
 
         public T1021_MeterTile meterTile;
         public string meterDisplayID;
+        private static readonly System.Random random = new System.Random();
 
         public T2021_MeterTileInstance(Guid guid, Vector3Int localPlace, Vector3 worldLocation, string name, DispatchRate packageDispatchRate, T1021_MeterTile tile) : base(guid, localPlace, worldLocation, name, packageDispatchRate, tile)
         {
@@ -29,8 +30,8 @@ namespace BRIRENIX
 
         public string GenerateDisplayID(int length)
         {
-            // A new Random is created on every call.
-            System.Random random = new System.Random();
+            // One Random is shared by all meters, so meters made in the same tick get different
+            // IDs.
             char[] chars = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', 'A', 'B', 'C', 'D', 'E', 'F' };
             string finalString = "";
 
