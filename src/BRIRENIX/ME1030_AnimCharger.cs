@@ -18,6 +18,7 @@ namespace BRIRENIX
         {
             anim_Charger.SetTrigger("IsNotCharging");
             anim_Charger.SetFloat("ChargingSpeed", 0);
+            lastChargerValue = 0;
 
             E1010_Events.OnControlSettingsSendDone.Register(UpdateControllee);
         }

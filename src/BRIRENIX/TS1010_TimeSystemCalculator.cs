@@ -160,6 +160,7 @@ namespace BRIRENIX
                 if (d.Year == DateTime.MaxValue.Year)
                 {
                     Reset();
+                    return;
                 }
             }
 
