@@ -326,6 +326,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNightTariffStartsAt22()
+        {
+            StartStage1();
+            while (TS1020_TimeSystemModel.GetUnifiedDateTime().Hour < 22) TestWorld.Run("wait 1");
+            TestWorld.Run("wait 1");
+
+            Assert.Equal(22, TS1020_TimeSystemModel.GetUnifiedDateTime().Hour);
+            Assert.Equal(0, Meter(Tiles.Meter).currentMinuteMeterUsage.MainTarifMeterReading);
+            Assert.True(Meter(Tiles.Meter).currentMinuteMeterUsage.SideTarifMeterReading > 0);
+        }
+
+        [Fact]
         public void AWorldPointMapsOntoAPortraitCanvas()
         {
             StartStage1();
@@ -337,6 +349,37 @@ namespace Tests
 
             Assert.Equal(1080 * 1080 / 1920f / 2, canvas.x, 2);
             Assert.Equal(540, canvas.y, 2);
+        }
+
+        [Fact]
+        public void ADuplicateMapSingletonDestroysItselfAndLeavesTheLiveOne()
+        {
+            StartStage1();
+            var instances = M1010_ObjectTileInstances.instance;
+            var translator = M2030_TilemapScreenSpaceTranslator.instance;
+            EngineHost.Build(() =>
+            {
+                new GameObject("KeeperCopy").AddComponent<M2010_TilemapKeeper>();
+                new GameObject("TranslatorCopy").AddComponent<M2030_TilemapScreenSpaceTranslator>();
+                Object.Instantiate(instances.gameObject);
+            });
+
+            Assert.Contains("2,1 Connection=tile_Connection", TestWorld.Run("wait 1", "click 2 1", "show"));
+            Assert.Same(instances, M1010_ObjectTileInstances.instance);
+            Assert.Same(translator, M2030_TilemapScreenSpaceTranslator.instance);
+        }
+
+        [Fact]
+        public void InstancesDroppedOnAStageChangeTakeNoMoreConfigurationEvents()
+        {
+            StartStage1();
+            var old = Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV);
+
+            TestWorld.Run("press SkipStageButton");
+            E1010_Events.OnSMGWConfigurated.Invoke();
+
+            Assert.NotSame(old, Instance<T2026_ControlBoxInstance>(Tiles.ControlBoxPV));
+            Assert.False(old.IsActive);
         }
 
         [Fact]

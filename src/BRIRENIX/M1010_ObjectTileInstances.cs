@@ -17,12 +17,12 @@ namespace BRIRENIX
         public M1030_TileManagerModel model;
 
         /// <summary>
-        /// Clears the static even when a duplicate is destroyed, which would drop a reference to
-        /// the surviving instance.
+        /// Clears the static only when it is this object, so a destroyed duplicate keeps the
+        /// surviving instance.
         /// </summary>
         void OnDestroy()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
 
         private void Awake()
@@ -106,6 +106,7 @@ namespace BRIRENIX
     
         private void Clear()
         {
+            model.tileInstances.Values.ToList().ForEach(tileInstance => tileInstance.Release());
             model.tileInstances.Clear();
             model.meterInstances.Clear();
         }
@@ -113,7 +114,8 @@ namespace BRIRENIX
         private void InitObjectTiles()
         {
             // Replaces both dictionaries with new ones rather than clearing them, so lists handed
-            // out earlier keep the old contents.
+            // out earlier keep the old contents; the dropped instances no longer take game events.
+            model.tileInstances?.Values.ToList().ForEach(tileInstance => tileInstance.Release());
             InitObjectTiles(out model.tileInstances, out model.meterInstances);
         }
 
