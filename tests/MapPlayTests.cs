@@ -148,6 +148,10 @@ namespace Tests
             Assert.Equal(new[] { link }, created);
             Assert.True(link.isEncrypted && !link.isImmutable);
             Assert.True(Instance<T2022_SMGWTileInstance>(Tiles.SMGW).connectedMeters.ContainsValue(Meter(Tiles.GasMeter)));
+
+            // Joined again, the pairing is skipped and the link is reported created once.
+            TestWorld.Run("click 4 2", "click 4 2", "wait 3");
+            Assert.Equal(new[] { link, Link(Tiles.GasMeter, Tiles.SMGW) }, created);
         }
 
         [Fact]
