@@ -167,6 +167,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AStageWithoutAnObjectMapStillFinishesItsInit()
+        {
+            StartStage1();
+            M2010_TilemapKeeper.instance.GetCurrentSubTilemap().enabled = false;
+            var done = 0;
+            E1010_Events.OnStageInitDone.Register(() => done++);
+
+            E1010_Events.InitExistingPaths.Invoke();
+
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
         public void TheEMTConfigurationHandsOnToTheGWAConfigurationWhichActivatesTheControlBoxes()
         {
             StartStage1();

@@ -90,10 +90,9 @@ namespace BRIRENIX
             // network are found.
             foreach (var connectionTile in completedConnectionTiles)
             {
-                search.SearchPaths(connectionTile, out var _paths, out var unusedTiles);
-                // AddRange throws if SearchPaths returned false with null, which happens when no
-                // object tilemap exists.
-                paths.AddRange(_paths);
+                // SearchPaths returns false with null lists when no object tilemap exists.
+                if (search.SearchPaths(connectionTile, out var _paths, out var unusedTiles))
+                    paths.AddRange(_paths);
             }
 
             Debug.Log("found " + paths.Count + " Pre-Existing Paths");
