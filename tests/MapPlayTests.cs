@@ -72,6 +72,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ADuplicateConnectionManagerLeavesTheLiveOneInPlace()
+        {
+            StartStage1();
+            new GameObject("SecondManager").AddComponent<C1010_ConnectionManager>();
+
+            TestWorld.Run("click 4 4", "wait 3");
+
+            Assert.True(Link(Tiles.SMGW, Tiles.EMT).IsCorrectAndReady());
+        }
+
+        [Fact]
         public void ThePathSearchJoinsExtensionsOfItsNetworkAtTheEnds()
         {
             StartStage1();

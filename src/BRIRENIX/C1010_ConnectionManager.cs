@@ -43,7 +43,9 @@ namespace BRIRENIX {
         }
 
         private void OnDestroy() {
-            instance = null;
+            if (instance == this) {
+                instance = null;
+            }
         }
 
         private void OnEnable() {
