@@ -96,6 +96,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondChainBetweenTheSamePairIsLeftUnusedAndCleared()
+        {
+            StartStage1();
+            TestWorld.Run("click 4 4", "wait 3", "click 5 4", "click 3 3", "click 3 4", "click 3 5", "wait 1");
+
+            // With the first link removed, two chains join SMGW and EMT: the shorter one links them.
+            TestWorld.Run("click 4 4", "wait 3");
+
+            Assert.Equal(new[] { new Vector3Int(5, 4, 0) }, Link(Tiles.SMGW, Tiles.EMT).GetChangeablePath());
+            Assert.Null(TileAt(3, 4));
+        }
+
+        [Fact]
         public void TheConnectionIDDoesNotDependOnTheOrderOfItsEnds()
         {
             var a = new Vector3Int(4, 3, 0);

@@ -169,6 +169,11 @@ namespace BRIRENIX
             if (newPath == null)
                 return;
 
+            // A path whose connection ID was already found is dropped, and its tiles stay
+            // candidates.
+            if (paths.Any(existingPath => existingPath.GetConnectionID() == newPath.GetConnectionID()))
+                return;
+
             //remove given path from path candidates
             foreach (var pathTile in newPath.ChangeablePath)
             {
