@@ -120,6 +120,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ControlSettingsOfAnEmtWithoutGatewayStillFollowTheirToggle()
+        {
+            TestWorld.Start();
+            TestWorld.Run("press Stage1Button", "click 2 6", "click 3 6", "click 4 6", "wait 3");
+            var settings = Find<APP3070_SendControlSettings>();
+
+            Find<APP3010_EmtAppView>().ShowControlView();
+            Assert.False(settings.btn_SendSettings.interactable);
+            TestWorld.Run("press PVToggle");
+
+            Assert.True(settings.btn_SendSettings.interactable);
+        }
+
+        [Fact]
         public void ControlButtonNeedsCorrectAndReadyLinks()
         {
             TestWorld.Start();

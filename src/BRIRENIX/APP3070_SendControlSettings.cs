@@ -32,7 +32,7 @@ namespace BRIRENIX {
 
 		void OnEnable() {
 
-			if(model.currentEmtInstance != null) {
+			if(model.currentEmtInstance?.GetConnectedSMGW() != null) {
 
 				// A box of type All sets both PV and charger; with several boxes the last one
 				// visited wins.
