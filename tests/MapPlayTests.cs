@@ -231,6 +231,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondConfigurationSentWhileAPackageIsUnderwayLocksNoLink()
+        {
+            StartStage1();
+            TestWorld.Run("click 3 3", "click 3 4", "click 2 5", "wait 30", "click 2 6", "click 3 6", "click 4 6", "wait 3",
+                "press EMTSendConfigButton", "wait 3", "press GWASendButton", "wait 0.3");
+            C2010_Connection gwaEmt = Link(Tiles.GWA, Tiles.EMT);
+
+            E1010_Events.SendGWAConfiguration.Invoke(gwaEmt);
+            TestWorld.Run("wait 5");
+
+            Assert.False(gwaEmt.isImmutable);
+            Assert.True(Instance<T2022_SMGWTileInstance>(Tiles.SMGW).isConfigurated);
+        }
+
+        [Fact]
         public void AnEMTConfigurationWithoutAStoredSMGWLinkShowsNoGWAConfiguration()
         {
             StartStage1();

@@ -51,6 +51,13 @@ namespace BRIRENIX
         // if secured connection is true (sending possible) -> show target with value to receive (target can close before if wrong value was set)
         protected virtual void SendConfig(C2010_Connection _connection)
         {
+            // A second send while a package is in flight would lock a connection that ConfigDone
+            // never releases.
+            if (isSending)
+            {
+                return;
+            }
+
             // Locks player edits for the whole send; ConfigDone releases the lock.
             _connection.isImmutable = true;
             _connection.Open(SendPackage, _connection.StartObject, true);
