@@ -168,6 +168,7 @@ namespace BRIRENIX
             if (currentConnection != null)
             {
                 encryption.EncryptConnection(currentConnection, OnConnectionEncrypted);
+                currentConnection = null;
             }
 
             // Set even when no connection is pending, so the tutorial path is never offered again

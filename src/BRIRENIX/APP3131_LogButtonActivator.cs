@@ -11,12 +11,14 @@ namespace BRIRENIX
         private void OnEnable()
         {
             E1010_Events.OnConnectionCreated.Register(SetButtonState);
+            E1010_Events.OnConnectionRemoved.Register(SetButtonState);
             SetButtonState();
         }
 
         private void OnDisable()
         {
             E1010_Events.OnConnectionCreated.Unregister(SetButtonState);
+            E1010_Events.OnConnectionRemoved.Unregister(SetButtonState);
         }
 
         protected void SetButtonState(C2010_Connection _connection)

@@ -244,15 +244,15 @@ namespace BRIRENIX
                 if (_connection.isEncryptable)
                 {
                     C4010_ConnectionEncryption.instance.Encrypt(_connection, OnConnectionCreationComplete);
-                    if (_connection.isWireless)
-                    {
-                        _connection.CreateWirelessIcons(wirelessIconPrefab);
-                    }
                 }
                 else
                 {
                     // Nothing to encrypt: complete once the tiles show the network.
                     tileSetter.AnimateConnectionTiles(_connection, OnConnectionCreationComplete, _connection.GetNetworkTile());
+                }
+                if (_connection.isWireless)
+                {
+                    _connection.CreateWirelessIcons(wirelessIconPrefab);
                 }
             }
             else

@@ -45,6 +45,7 @@ namespace BRIRENIX
             // Closes a link left from an earlier open before a new one is fetched.
             if (currentConnection != null)
             {
+                currentConnection.keepConnectionOpen = false;
                 currentConnection.Close(true);
             }
 
