@@ -97,6 +97,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondChainBetweenTheSamePairIsLeftUnusedAndCleared()
+        {
+            StartStage1();
+            TestWorld.Run("click 4 4", "wait 3", "click 5 4", "click 3 3", "click 3 4", "click 3 5", "wait 1");
+
+            // With the first link removed, two chains join SMGW and EMT: the shorter one links them.
+            TestWorld.Run("click 4 4", "wait 3");
+
+            Assert.Equal(new[] { new Vector3Int(5, 4, 0) }, Link(Tiles.SMGW, Tiles.EMT).GetChangeablePath());
+            Assert.Null(TileAt(3, 4));
+        }
+
+        [Fact]
         public void TheConnectionIDDoesNotDependOnTheOrderOfItsEnds()
         {
             var a = new Vector3Int(4, 3, 0);
@@ -160,6 +173,10 @@ namespace Tests
             Assert.Equal(new[] { link }, created);
             Assert.True(link.isEncrypted && !link.isImmutable);
             Assert.True(Instance<T2022_SMGWTileInstance>(Tiles.SMGW).connectedMeters.ContainsValue(Meter(Tiles.GasMeter)));
+
+            // Joined again, the pairing is skipped and the link is reported created once.
+            TestWorld.Run("click 4 2", "click 4 2", "wait 3");
+            Assert.Equal(new[] { link, Link(Tiles.GasMeter, Tiles.SMGW) }, created);
         }
 
         [Fact]
@@ -172,6 +189,19 @@ namespace Tests
             Assert.True(link.IsCorrectAndReady() && link.isEncrypted);
             Assert.NotNull(link.connectionSecurityStart);
             Assert.Contains(link.TargetObject, link.StartObject.connectedTiles);
+        }
+
+        [Fact]
+        public void AStageWithoutAnObjectMapStillFinishesItsInit()
+        {
+            StartStage1();
+            M2010_TilemapKeeper.instance.GetCurrentSubTilemap().enabled = false;
+            var done = 0;
+            E1010_Events.OnStageInitDone.Register(() => done++);
+
+            E1010_Events.InitExistingPaths.Invoke();
+
+            Assert.Equal(1, done);
         }
 
         [Fact]
@@ -199,6 +229,21 @@ namespace Tests
             Assert.True(home.IsCorrectAndReady());
             Assert.Contains(home, created);
             Assert.Same(Tiles.HAN[0], TileAt(6, 3));
+        }
+
+        [Fact]
+        public void ASecondConfigurationSentWhileAPackageIsUnderwayLocksNoLink()
+        {
+            StartStage1();
+            TestWorld.Run("click 3 3", "click 3 4", "click 2 5", "wait 30", "click 2 6", "click 3 6", "click 4 6", "wait 3",
+                "press EMTSendConfigButton", "wait 3", "press GWASendButton", "wait 0.3");
+            C2010_Connection gwaEmt = Link(Tiles.GWA, Tiles.EMT);
+
+            E1010_Events.SendGWAConfiguration.Invoke(gwaEmt);
+            TestWorld.Run("wait 5");
+
+            Assert.False(gwaEmt.isImmutable);
+            Assert.True(Instance<T2022_SMGWTileInstance>(Tiles.SMGW).isConfigurated);
         }
 
         [Fact]
@@ -352,7 +397,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ADuplicateMapSingletonDestroysItselfAndLeavesTheLiveOne()
+        public void ADuplicateSingletonDestroysItselfAndLeavesTheLiveOne()
         {
             StartStage1();
             var instances = M1010_ObjectTileInstances.instance;
@@ -362,9 +407,16 @@ namespace Tests
                 new GameObject("KeeperCopy").AddComponent<M2010_TilemapKeeper>();
                 new GameObject("TranslatorCopy").AddComponent<M2030_TilemapScreenSpaceTranslator>();
                 Object.Instantiate(instances.gameObject);
+                new GameObject("ManagerCopy").AddComponent<C1010_ConnectionManager>();
+                new GameObject("SenderCopy").AddComponent<C3050_DataPackageSender>();
+                new GameObject("PackageAnimationCopy").AddComponent<C3030_DataPackageAnimationManager>();
             });
 
             Assert.Contains("2,1 Connection=tile_Connection", TestWorld.Run("wait 1", "click 2 1", "show"));
+            TestWorld.Run("click 4 4", "wait 3");
+            Assert.True(Link(Tiles.SMGW, Tiles.EMT).IsCorrectAndReady());
+            Assert.NotNull(C3050_DataPackageSender.instance);
+            Assert.NotNull(C3030_DataPackageAnimationManager.instance);
             Assert.Same(instances, M1010_ObjectTileInstances.instance);
             Assert.Same(translator, M2030_TilemapScreenSpaceTranslator.instance);
         }

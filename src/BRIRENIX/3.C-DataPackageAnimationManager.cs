@@ -14,7 +14,7 @@ namespace BRIRENIX
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
         private void Awake()
         {

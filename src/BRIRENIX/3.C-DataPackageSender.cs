@@ -13,7 +13,7 @@ namespace BRIRENIX
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this) instance = null;
         }
         private void Awake()
         {
