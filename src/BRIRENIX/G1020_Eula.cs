@@ -14,9 +14,9 @@ namespace BRIRENIX
         {
             // The PlayerPrefs key includes the version, so acceptance never carries over to a new
             // build.
-            var eulaAlreadyAccepted = Application.version + "HasShownEULA";
-            var eulaAccepted = PlayerPrefs.HasKey(eulaAlreadyAccepted) &&
-                               PlayerPrefs.GetInt(eulaAlreadyAccepted) == 1;
+            var eulaAcceptedKey = Application.version + "HasShownEULA";
+            var eulaAccepted = PlayerPrefs.HasKey(eulaAcceptedKey) &&
+                               PlayerPrefs.GetInt(eulaAcceptedKey) == 1;
 
             // The window is shown only when the setting asks for it and this version has not been
             // accepted yet.
