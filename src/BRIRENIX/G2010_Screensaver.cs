@@ -38,8 +38,6 @@ namespace BRIRENIX
             if (currentTiles == null)
             {
                 currentTiles = new Vector3Int?[Animations.Length / 2];
-
-                for (var i = 0; i < currentTiles.Length; i++) currentTiles[i] = null;
             }
 
             if (countdowns == null)
