@@ -25,10 +25,10 @@ namespace BRIRENIX
             Type type = tile.GetType();
             if (isTypeOrSubTypeOf(typeof(T1030_EmptyTile), type))
             {
-                T1030_EmptyTile tileConnectionWall = ConvertTile<T1030_EmptyTile>(tile);
-                if (tileConnectionWall == null)
+                T1030_EmptyTile tileEmpty = ConvertTile<T1030_EmptyTile>(tile);
+                if (tileEmpty == null)
                     return;
-                E1010_Events.OnEmptyTileClicked.Invoke(tileConnectionWall, cell, map);
+                E1010_Events.OnEmptyTileClicked.Invoke(tileEmpty, cell, map);
             }
             else if (isTypeOrSubTypeOf(typeof(T1001_PopUpTile), type))
             {
