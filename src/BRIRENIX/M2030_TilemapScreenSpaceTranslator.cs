@@ -81,8 +81,8 @@ namespace BRIRENIX
                 viewportPositionPercent.y * canvasScaleY);
 
             Vector2 canvasSizeLayout = new Vector2( 
-                (float)canvasScaleX  /2, 
-                (float)canvasScaleY /2);
+                canvasScaleX  /2, 
+                canvasScaleY /2);
 
             // Moves the origin to the centre; viewport (0.5, 0.5) gives (0, 0).
             return scaledViewport - canvasSizeLayout;
