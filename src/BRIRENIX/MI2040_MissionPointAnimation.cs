@@ -42,8 +42,7 @@ namespace BRIRENIX
             var color = _isCorrect ? correctColor : wrongColor;
 
             var point = Instantiate(PointPrefab, ParentCanvas);
-            var c = color;
-            point.GetComponent<SC1021_Point>().onStart(_callback, pos, animationDuration, PointTarget.position, c);
+            point.GetComponent<SC1021_Point>().onStart(_callback, pos, animationDuration, PointTarget.position, color);
         }
     
         public Vector2 GetScreenPositionFromCanvas(Vector3 _position)
