@@ -14,7 +14,6 @@ namespace BRIRENIX {
 			List<Vector3Int> AdjacentTiles = new List<Vector3Int>();
 			Vector3Int searchCell = originCell;
 
-			searchCell = originCell;
 			searchCell.x += 1; //right
 			if (IsTileInList(searchCell, candidates)) 
 				AdjacentTiles.Add(searchCell);
@@ -78,7 +77,6 @@ namespace BRIRENIX {
 			List<Vector3Int> AdjacentTiles = new List<Vector3Int>();
 			Vector3Int searchCell = originCell;
 
-			searchCell = originCell;
 			searchCell.x += 1; //right
 			if (map.GetTile(searchCell) == _toSearch)
 				AdjacentTiles.Add(searchCell);
@@ -121,7 +119,6 @@ namespace BRIRENIX {
 			List<Vector3Int> AdjacentTiles = new List<Vector3Int>();
 			Vector3Int searchCell = originCell;
 
-			searchCell = originCell;
 			searchCell.x += 1; //right
 			if (map.GetTile(searchCell) != null)
 				AdjacentTiles.Add(searchCell);
@@ -163,7 +160,6 @@ namespace BRIRENIX {
 		public static bool IsNeighbor(Vector3Int originCell, Vector3Int potentialNeighbor) {
 			Vector3Int searchCell = originCell;
 
-			searchCell = originCell;
 			searchCell.x += 1; //right
 			if (searchCell == potentialNeighbor)
 				return true;
