@@ -68,10 +68,9 @@ namespace BRIRENIX
                 _popUp.Hide();
             }
 
-            var _cell = _connection.GetPathCenterCell();
             // Shown at the middle cell of the connection's path, next to the link that caused the
             // error.
-            _popUp.ShowAt(_cell);
+            _popUp.ShowAt(_connection.GetPathCenterCell());
         }
     }
 }
