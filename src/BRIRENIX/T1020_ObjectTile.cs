@@ -49,10 +49,10 @@ namespace BRIRENIX
             // always used.
             if (Application.isPlaying && M1010_ObjectTileInstances.instance != null)
             {
-                var o = M1010_ObjectTileInstances.instance.GetObjectInstance(position);
+                var objectInstance = M1010_ObjectTileInstances.instance.GetObjectInstance(position);
                 // Falls back to the normal sprite when no instance exists at the cell or no
                 // inactive sprite is set.
-                if (o != null && inactiveSprite != null && !o.IsActive)
+                if (objectInstance != null && inactiveSprite != null && !objectInstance.IsActive)
                 {
                     tileData.sprite = inactiveSprite;
                 }
