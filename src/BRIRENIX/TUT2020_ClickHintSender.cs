@@ -32,7 +32,7 @@ namespace BRIRENIX
 
         private void OnEnable()
         {
-            E1010_Events.OnTileClicked.Register(OnEmptyTileClicked);
+            E1010_Events.OnTileClicked.Register(OnTileClicked);
             E1010_Events.OnNewConnection.Register(OnNewConnection);
             E1010_Events.OnConnectionTileClicked.Register(OnTileRemoved);
             E1010_Events.OnLevelStart.Register(StartAnimation);
@@ -40,7 +40,7 @@ namespace BRIRENIX
 
         private void OnDisable()
         {
-            E1010_Events.OnTileClicked.Unregister(OnEmptyTileClicked);
+            E1010_Events.OnTileClicked.Unregister(OnTileClicked);
             E1010_Events.OnNewConnection.Unregister(OnNewConnection);
             E1010_Events.OnConnectionTileClicked.Unregister(OnTileRemoved);
             E1010_Events.OnLevelStart.Unregister(StartAnimation);
@@ -122,7 +122,7 @@ namespace BRIRENIX
             E1010_Events.ShowClickHint.Invoke(Highlight);
         }
 
-        private void OnEmptyTileClicked(Tile _tile, Vector3Int _pos, Tilemap _map)
+        private void OnTileClicked(Tile _tile, Vector3Int _pos, Tilemap _map)
         {
             if (isDone)
             {
