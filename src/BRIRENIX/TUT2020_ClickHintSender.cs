@@ -79,7 +79,7 @@ namespace BRIRENIX
         IEnumerator WaitBeforeShow()
         {
             yield return new WaitForSeconds(secondsToWaitBeforeShow);
-            var allTiles = new List<Vector3Int>();
+            var pathCandidates = new List<Vector3Int>();
             var connectionTiles = new List<Vector3Int>();
             // Empty cells and unfinished connection tiles are walkable; unfinished ones are also
             // passed as connection tiles. Other tiles block the path.
@@ -87,20 +87,20 @@ namespace BRIRENIX
             {
                 if (!ConnectionTileMap.HasTile(tilePos))
                 {
-                    allTiles.Add(tilePos);
+                    pathCandidates.Add(tilePos);
                     continue;
                 }
                 
                 var unfinishedTile = ConnectionTileMap.GetTile(tilePos) as T1010_ConnectionTile;
                 if (unfinishedTile != null && unfinishedTile == connectionTileUnfinished)
                 {
-                    allTiles.Add(tilePos);    
+                    pathCandidates.Add(tilePos);    
                     connectionTiles.Add(tilePos);    
                 }
             }
             C2011_Path path = 
                 search.SearchSinglePath(currentPosition, hintEndPos, 
-                    allTiles, new List<Vector3Int>(), connectionTiles);
+                    pathCandidates, new List<Vector3Int>(), connectionTiles);
             if (path == null) yield break;
             Vector3Int lastConnection = currentPosition;
             // Walks along the path to the first empty cell; that becomes the hint and the last
