@@ -51,7 +51,7 @@ namespace BRIRENIX
         private void OnSMGWConfigurated()
         {
             ShowTutorial();
-            StartCoroutine(Wait());
+            StartCoroutine(OpenStartAndCloseTargetAtEndOfFrame());
         }
 
         protected override void TaskComplete()
@@ -61,7 +61,7 @@ namespace BRIRENIX
         }
 
 
-        private IEnumerator Wait()
+        private IEnumerator OpenStartAndCloseTargetAtEndOfFrame()
         {
             // Waits until the end of the frame, so this open and close happen after whatever the
             // configuration event itself opened.
