@@ -39,8 +39,8 @@ namespace BRIRENIX
             // window value without a cell makes Pos throw.
             if (actionRecall != null && actionRecall.ActionRecallPopUp != AppWindow.None)
             {
-                var Pos = M2010_TilemapKeeper.GetPositionTilemap().CellToWorld(actionRecall.Pos);
-                GameObject popUp = Instantiate(ActionRecallPopUp, Pos, Quaternion.identity, transform);
+                var worldPosition = M2010_TilemapKeeper.GetPositionTilemap().CellToWorld(actionRecall.Pos);
+                GameObject popUp = Instantiate(ActionRecallPopUp, worldPosition, Quaternion.identity, transform);
                 popUp.GetComponent<TS2013_ActionRecallPopUp>()?.Initialize(actionRecall);
             }
         }
