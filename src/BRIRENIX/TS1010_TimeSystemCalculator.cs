@@ -153,7 +153,6 @@ namespace BRIRENIX
             if (d.Year != year) //if last day of year
             {
                 E1010_Events.NewYear.Invoke(d);
-                TS1020_TimeSystemModel.date = d;
 
                 // The clock resets when it reaches the largest year DateTime supports, so later
                 // additions cannot go out of range.
