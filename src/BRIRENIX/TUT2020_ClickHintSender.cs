@@ -32,7 +32,7 @@ namespace BRIRENIX
 
         private void OnEnable()
         {
-            E1010_Events.OnTileClicked.Register(OnEmptyTileClicked);
+            E1010_Events.OnTileClicked.Register(OnTileClicked);
             E1010_Events.OnNewConnection.Register(OnNewConnection);
             E1010_Events.OnConnectionTileClicked.Register(OnTileRemoved);
             E1010_Events.OnLevelStart.Register(StartAnimation);
@@ -40,7 +40,7 @@ namespace BRIRENIX
 
         private void OnDisable()
         {
-            E1010_Events.OnTileClicked.Unregister(OnEmptyTileClicked);
+            E1010_Events.OnTileClicked.Unregister(OnTileClicked);
             E1010_Events.OnNewConnection.Unregister(OnNewConnection);
             E1010_Events.OnConnectionTileClicked.Unregister(OnTileRemoved);
             E1010_Events.OnLevelStart.Unregister(StartAnimation);
@@ -79,7 +79,7 @@ namespace BRIRENIX
         IEnumerator WaitBeforeShow()
         {
             yield return new WaitForSeconds(secondsToWaitBeforeShow);
-            var allTiles = new List<Vector3Int>();
+            var pathCandidates = new List<Vector3Int>();
             var connectionTiles = new List<Vector3Int>();
             // Empty cells and unfinished connection tiles are walkable; unfinished ones are also
             // passed as connection tiles. Other tiles block the path.
@@ -87,20 +87,20 @@ namespace BRIRENIX
             {
                 if (!ConnectionTileMap.HasTile(tilePos))
                 {
-                    allTiles.Add(tilePos);
+                    pathCandidates.Add(tilePos);
                     continue;
                 }
                 
                 var unfinishedTile = ConnectionTileMap.GetTile(tilePos) as T1010_ConnectionTile;
                 if (unfinishedTile != null && unfinishedTile == connectionTileUnfinished)
                 {
-                    allTiles.Add(tilePos);    
+                    pathCandidates.Add(tilePos);    
                     connectionTiles.Add(tilePos);    
                 }
             }
             C2011_Path path = 
                 search.SearchSinglePath(currentPosition, hintEndPos, 
-                    allTiles, new List<Vector3Int>(), connectionTiles);
+                    pathCandidates, new List<Vector3Int>(), connectionTiles);
             if (path == null) yield break;
             Vector3Int lastConnection = currentPosition;
             // Walks along the path to the first empty cell; that becomes the hint and the last
@@ -122,7 +122,7 @@ namespace BRIRENIX
             E1010_Events.ShowClickHint.Invoke(Highlight);
         }
 
-        private void OnEmptyTileClicked(Tile _tile, Vector3Int _pos, Tilemap _map)
+        private void OnTileClicked(Tile _tile, Vector3Int _pos, Tilemap _map)
         {
             if (isDone)
             {
