@@ -65,16 +65,16 @@ namespace Syvadex.PATTERNS
                 // list.
                 return InstantiateComponent(true, _parent);
             }
-            T availableEffect = poolComponents.First();
+            T availableComponent = poolComponents.First();
             // Reparenting is skipped when the parent already matches.
-            if (availableEffect.transform.parent != _parent)
+            if (availableComponent.transform.parent != _parent)
             {
-                availableEffect.transform.SetParent(_parent);
+                availableComponent.transform.SetParent(_parent);
             }
             
             // Removal happens after reparenting so the object is never both free and handed out.
-            poolComponents.Remove(availableEffect);
-            return availableEffect;
+            poolComponents.Remove(availableComponent);
+            return availableComponent;
         }
         
         public T GetPoolComponent()
@@ -83,9 +83,9 @@ namespace Syvadex.PATTERNS
             {
                 return InstantiateComponent();
             }
-            T availableEffect = poolComponents.First();
-            poolComponents.Remove(availableEffect);
-            return availableEffect;
+            T availableComponent = poolComponents.First();
+            poolComponents.Remove(availableComponent);
+            return availableComponent;
         }
 
         private T InstantiateComponent(bool setParent = false, Transform _parent = null)
