@@ -47,11 +47,11 @@ namespace Syvadex.PATTERNS
             {
                 return InstantiateGameObject(true, parent);
             }
-            GameObject availableEffect = poolGameObjects.First();
+            GameObject availableGameObject = poolGameObjects.First();
             // Always reparented, even to the current parent.
-            availableEffect.transform.SetParent(parent);
-            poolGameObjects.Remove(availableEffect);
-            return availableEffect;
+            availableGameObject.transform.SetParent(parent);
+            poolGameObjects.Remove(availableGameObject);
+            return availableGameObject;
         }
         
         /// <summary>
@@ -64,9 +64,9 @@ namespace Syvadex.PATTERNS
             {
                 return InstantiateGameObject();
             }
-            GameObject availableEffect = poolGameObjects.First();
-            poolGameObjects.Remove(availableEffect);
-            return availableEffect;
+            GameObject availableGameObject = poolGameObjects.First();
+            poolGameObjects.Remove(availableGameObject);
+            return availableGameObject;
         }
 
         private GameObject InstantiateGameObject(bool setParent = false, Transform _parent = null)
