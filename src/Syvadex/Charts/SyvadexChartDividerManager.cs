@@ -67,8 +67,8 @@ namespace Syvadex.Charts
         {
             for (int i = 0; i < _linesToPrepare; i++)
             {
-                var newLabel = Instantiate(_prefab, _parent, false);
-                _targetList.Add(newLabel.GetComponent<RectTransform>());
+                var newDivider = Instantiate(_prefab, _parent, false);
+                _targetList.Add(newDivider.GetComponent<RectTransform>());
             }
         }
 
