@@ -41,8 +41,7 @@ namespace Syvadex.GameSettings
         
         protected void OnValueChanged(string _newValue)
         {
-            T convertedValue = ConvertStringToValue(_newValue);
-            setting.Set(convertedValue);
+            setting.Set(ConvertStringToValue(_newValue));
         }
     }
 }
