@@ -32,8 +32,8 @@ namespace Syvadex.GameSettings
         {
             get
             {
-                // Reading Settings before Awake runs triggers loading here. Loading also still
-                // runs again when Initialize had finished with no settings.
+                // Reading Settings before Awake runs triggers loading here. Once Initialize has
+                // run, it returns at once, so settings left null are not loaded again.
                 if (settings == null) Initialize();
                 return settings;
             }
