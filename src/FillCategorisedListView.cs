@@ -49,8 +49,8 @@ public abstract class FillCategorisedListView<T, Tmodel, C> : FillListView<T, Tm
 	}
 	
 	/// <summary>
-	/// Calls base method and saves current headers in a save-place (private list variable oldHeaders),
-	/// removes all current headers from the (headerPool variable) and stores them in the headerPool,
+	/// Calls base method and saves current headers in a save-place (protected list variable oldHeaders),
+	/// puts all current headers back into the headerPool,
 	/// and removes all elements from the currentHeaders collection.
 	/// </summary>
 	protected override void ClearOldList()
@@ -68,7 +68,7 @@ public abstract class FillCategorisedListView<T, Tmodel, C> : FillListView<T, Tm
 	}
 	
 	/// <summary>
-	/// Calls ClearOldList and CleanUp methods, and CategorisedList method.
+	/// Calls ClearOldList and CleanUp methods, and FillCategorisedList method.
 	/// </summary>
 	override protected void RebuildList()
 	{
