@@ -94,7 +94,7 @@ public abstract class FillHeaderAndFooterList<T, Tmodel, C> : FillCategorisedLis
 	/// <summary>
 	/// Fills the footer with the entries of the current category. 
 	/// </summary>
-	/// <param name="_currentEntries">The array of type List<T></param> 
+	/// <param name="_currentEntries">The entries of the category</param> 
 	/// <param name="_currentInitialiser">The footer to use</param>
 	protected virtual void FillFooter(T[] _currentEntries, ASearchableListFooterInitialiser<T> _currentInitialiser)
 	{
