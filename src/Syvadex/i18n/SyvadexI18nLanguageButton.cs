@@ -88,7 +88,7 @@ namespace Syvadex.i18n
             isOn = value;
 
             // But if there is a ButtonGroup, we need to respect it and ensure we're following
-            // the rules or being nice, depending on what the rule enforcement behavior is set to
+            // its rules
             if (group != null && group.isActiveAndEnabled && isActiveAndEnabled)
             {
                 // Inside an active group a button cannot switch itself off when no other button is
