@@ -13,7 +13,7 @@ namespace BRIRENIX
         public Animator SMGWAppearAnimator;
         public UIPopup UIPopup;
 
-        IEnumerator WaitBeforeMove()
+        IEnumerator HidePopupAfterDelay()
         {
             yield return new WaitForSeconds(2);
             UIPopup.Hide();
@@ -22,7 +22,7 @@ namespace BRIRENIX
         protected override void OnMoveUIDone()
         {
             SMGWAppearAnimator.Play("anim_SMGWAppear");
-            StartCoroutine(WaitBeforeMove());
+            StartCoroutine(HidePopupAfterDelay());
         }
     }
 }
