@@ -132,8 +132,7 @@ namespace BRIRENIX
 
 		public bool CheckConfigConnection() {
 
-			bool isConnected = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1022_SMGWTile));
-			return isConnected;
+			return C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1022_SMGWTile));
 
 		}
 
