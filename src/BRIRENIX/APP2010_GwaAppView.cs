@@ -103,7 +103,6 @@ namespace BRIRENIX
 
 			if(!CheckConfigConnection()) {
 				ShowReconnectConfigView();
-				return;
 			}
 		}
 
@@ -125,7 +124,6 @@ namespace BRIRENIX
 					OnReconnected();
 				} else {
 					ShowReconnectConfigView();
-					return;
 				}
 			}
 		}
