@@ -16,16 +16,16 @@ namespace BRIRENIX {
 		// Use this for initialization
 		void OnEnable() {
 			// Refreshes on each configuration send so the toggles show what was just written.
-			E1010_Events.SendGWAConfiguration.Register(OnEMTConfigDone);
+			E1010_Events.SendGWAConfiguration.Register(OnGWAConfigurationSent);
 			SetView();
 		}
 
 		private void OnDisable() {
-			E1010_Events.SendGWAConfiguration.Unregister(OnEMTConfigDone);
+			E1010_Events.SendGWAConfiguration.Unregister(OnGWAConfigurationSent);
 		}
 
 
-		private void OnEMTConfigDone(C2010_Connection connection) {
+		private void OnGWAConfigurationSent(C2010_Connection connection) {
 			SetView();
 		}
 
