@@ -11,7 +11,7 @@ namespace BRIRENIX
         public GameObject txt_afterSendInfoText;
         private void OnEnable()
         {
-            E1010_Events.SendEMTConfiguration.Register(OnEMTConfigDone);
+            E1010_Events.SendEMTConfiguration.Register(OnEMTConfigurationSent);
 
             // The registration above is kept even when no instance is selected, so a later send
             // can still update the view.
@@ -34,10 +34,10 @@ namespace BRIRENIX
         }
         private void OnDisable()
         {
-            E1010_Events.SendEMTConfiguration.Unregister(OnEMTConfigDone);
+            E1010_Events.SendEMTConfiguration.Unregister(OnEMTConfigurationSent);
 
         }
-        private void OnEMTConfigDone(C2010_Connection connection)
+        private void OnEMTConfigurationSent(C2010_Connection connection)
         {
             SetView();
         }
