@@ -25,9 +25,7 @@ namespace BRIRENIX {
 
 			// Copied to a list, so changes to the connection map later do not alter the returned
 			// buttons.
-			List<T2021_MeterTileInstance> activeMeters = meterList.Values.ToList();
-
-			return activeMeters;
+			return meterList.Values.ToList();
 		}
 
 		protected override T2022_SMGWTileInstance GetSMGW() {
