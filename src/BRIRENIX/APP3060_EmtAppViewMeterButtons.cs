@@ -17,15 +17,15 @@ namespace BRIRENIX {
 				return null;
 			}
 			
-			Dictionary<Vector3Int, T2021_MeterTileInstance> meterList = smgw.connectedMeters;
+			Dictionary<Vector3Int, T2021_MeterTileInstance> connectedMeters = smgw.connectedMeters;
 
-			if(meterList == null) {
+			if(connectedMeters == null) {
 				return null;
 			}
 
 			// Copied to a list, so changes to the connection map later do not alter the returned
 			// buttons.
-			return meterList.Values.ToList();
+			return connectedMeters.Values.ToList();
 		}
 
 		protected override T2022_SMGWTileInstance GetSMGW() {
