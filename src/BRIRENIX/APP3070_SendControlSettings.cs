@@ -131,7 +131,7 @@ namespace BRIRENIX {
 			bool pv_changed = !(pvStartValue.Equals(pvToggle.isOn));
 			bool charger_changed = !(chargingStartValue.Equals(chargerStepper.number));
 
-			btn_SendSettings.interactable = (pv_changed || charger_changed) ? true : false;
+			btn_SendSettings.interactable = pv_changed || charger_changed;
 		}
 
 
