@@ -237,9 +237,6 @@ namespace BRIRENIX
                     // Subtracting the stacked sum counts only hidden sources as supply. Example:
                     // usage 50, total 45, stacked 40 gives 50 - 5 = 45.
                     currentShortage = totalUsageValue - (totalProductionValue - currentAddedValue);
-                } else
-                {
-                    currentShortage = 0;
                 }
                     
                 DisplayLine(ProductionType.SupplyShortage, curentDate, currentShortage);
