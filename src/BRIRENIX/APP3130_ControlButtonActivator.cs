@@ -31,10 +31,10 @@ namespace BRIRENIX
 
             bool hasEmtConnection = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1022_SMGWTile), typeof(T1023_EMTTile));
             bool hasCBConnection = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1022_SMGWTile), typeof(T1026_ControlBoxTile));
-            bool hasSMGWConnection = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1023_EMTTile));
+            bool hasGwaEmtConnection = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1023_EMTTile));
             bool hasGWAConnection = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1022_SMGWTile));
 
-            btn_Control.interactable = correctStage && hasEmtConnection && hasCBConnection && hasSMGWConnection && hasGWAConnection;
+            btn_Control.interactable = correctStage && hasEmtConnection && hasCBConnection && hasGwaEmtConnection && hasGWAConnection;
         }
 
     }
