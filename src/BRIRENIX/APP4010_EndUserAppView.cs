@@ -57,11 +57,11 @@ namespace BRIRENIX
         {
             // The animation only plays when OpenAppView returns true, and it starts from the
             // clicked tile's location.
-            var alreadyOpened = OpenAppView();
+            var wasClosed = OpenAppView();
             model.currentEndUserInstance = _objectTileInstance;
             model.OnEndUserOpened.Invoke();
 
-            if (alreadyOpened)
+            if (wasClosed)
             {
                 OpenAnimation.onStart(_objectTileInstance.WorldLocation);
             }
