@@ -35,14 +35,14 @@ namespace BRIRENIX {
 				return;
 			}
 
-			List<C3065_RegularMeterPackageData> temp = model.currentEmtInstance.GetRegularLogData();
+			List<C3065_RegularMeterPackageData> logData = model.currentEmtInstance.GetRegularLogData();
 
 			// An empty log keeps the previous list on screen rather than clearing it.
-			if(temp == null || temp.Count == 0) {
+			if(logData == null || logData.Count == 0) {
 				return;
 			}
 
-			meterLogModel.SetList(temp.ToArray());
+			meterLogModel.SetList(logData.ToArray());
 		}
 
 
