@@ -43,30 +43,30 @@ namespace BRIRENIX {
 				return;
 			}
 
-			C3065_DayPackageData temp = model.currentEmtInstance.GetOnDemandLogData(model.currentEmtInstance.LastDayData);
+			C3065_DayPackageData dayData = model.currentEmtInstance.GetOnDemandLogData(model.currentEmtInstance.LastDayData);
 
-			if(temp == null) {
+			if(dayData == null) {
 				return;
 			}
 
-			i18n_meterName.SetIdentifier(temp.meterTileInstance.tile.i18n_NameID);
+			i18n_meterName.SetIdentifier(dayData.meterTileInstance.tile.i18n_NameID);
 
-			txt_meterId.text = temp.meterTileInstance.meterDisplayID;
+			txt_meterId.text = dayData.meterTileInstance.meterDisplayID;
 
-			i18n_unit.SetSectionAndLine(temp.meterTileInstance.meterTile.UnitReference);
+			i18n_unit.SetSectionAndLine(dayData.meterTileInstance.meterTile.UnitReference);
 
 			// A fresh data set drops readings from a previously shown meter.
 			LogVisualizer.dataSet = new ChartData2D();
 
-			for(int i = 0; i < temp.meterReadings.Count; i++) {
-				LogVisualizer.dataSet[0, i] = (float)temp.meterReadings.Values[i].TotalMeterReading;
+			for(int i = 0; i < dayData.meterReadings.Count; i++) {
+				LogVisualizer.dataSet[0, i] = (float)dayData.meterReadings.Values[i].TotalMeterReading;
 			}
 
 			LogVisualizer.UpdateLabels();
 
 			// Each reading takes a bar plus a gap, hence 2n-1 slots; for example 5 readings give 9
 			// slots, and with 3 visible bars (5 slots) the ratio is 1.8.
-			int expectedCount = 2 * (temp.meterReadings.Count) - 1;
+			int expectedCount = 2 * (dayData.meterReadings.Count) - 1;
 			int visibleCount = 2 * LogVisualizer.Bars - 1;
 
 			float visibleRatio = (float)expectedCount / visibleCount;
