@@ -42,29 +42,29 @@ namespace BRIRENIX {
 				return;
 			}
 
-			C3065_DayPackageData temp = model.currentEmtInstance.GetOnDemandLogData(model.currentEmtInstance.LastDayData);
+			C3065_DayPackageData dayData = model.currentEmtInstance.GetOnDemandLogData(model.currentEmtInstance.LastDayData);
 
-			if(temp == null) {
+			if(dayData == null) {
 				return;
 			}
 
-			i18n_meterName.SetIdentifier(temp.meterTileInstance.tile.i18n_NameID);
-			txt_meterId.text = temp.meterTileInstance.meterDisplayID;
+			i18n_meterName.SetIdentifier(dayData.meterTileInstance.tile.i18n_NameID);
+			txt_meterId.text = dayData.meterTileInstance.meterDisplayID;
 
-			i18n_unit.SetSectionAndLine(temp.meterTileInstance.meterTile.UnitReference);
+			i18n_unit.SetSectionAndLine(dayData.meterTileInstance.meterTile.UnitReference);
 
 			// A fresh data set drops readings from a previously shown meter.
 			ElectricityVisualizer.dataSet = new CP.ProChart.ChartData2D();
 
-			for(int i = 0; i < temp.meterReadings.Count; i++) {
-				ElectricityVisualizer.dataSet[0, i] = (float)temp.meterReadings.Values[i].TotalMeterReading;
+			for(int i = 0; i < dayData.meterReadings.Count; i++) {
+				ElectricityVisualizer.dataSet[0, i] = (float)dayData.meterReadings.Values[i].TotalMeterReading;
 			}
 
 			ElectricityVisualizer.UpdateLabels();
 						
 			// Each reading takes a point plus a gap, so 2n-1 slots; for example 4 readings against
 			// 2 visible points give 7/3, about 2.33.
-			int expectedCount = 2 * (temp.meterReadings.Count) - 1;
+			int expectedCount = 2 * (dayData.meterReadings.Count) - 1;
 			int visibleCount = 2 * ElectricityVisualizer.Points - 1;
 
 			float visibleRatio = (float)expectedCount / visibleCount;
