@@ -103,7 +103,6 @@ namespace BRIRENIX
 
 			if(!CheckConfigConnection()) {
 				ShowReconnectConfigView();
-				return;
 			}
 		}
 
@@ -125,15 +124,13 @@ namespace BRIRENIX
 					OnReconnected();
 				} else {
 					ShowReconnectConfigView();
-					return;
 				}
 			}
 		}
 
 		public bool CheckConfigConnection() {
 
-			bool isConnected = C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1022_SMGWTile));
-			return isConnected;
+			return C1010_ConnectionManager.instance.HasCorrectAndReadyConnectionsOfTypes(typeof(T1025_GWATile), typeof(T1022_SMGWTile));
 
 		}
 
