@@ -137,13 +137,13 @@ public class C2010_Connection {
         Tilemap map = M2010_TilemapKeeper.GetPositionTilemap();
         List<Vector3Int> path = GetChangeablePath();
         
-        return path[(int)Mathf.FloorToInt(path.Count / 2f)];
+        return path[Mathf.FloorToInt(path.Count / 2f)];
     }
     
     public Vector3 GetPathCenter() {
         Tilemap map = M2010_TilemapKeeper.GetPositionTilemap();
         List<Vector3Int> path = GetChangeablePath();
-        int startIndex = (int)Mathf.FloorToInt(path.Count / 2f);
+        int startIndex = Mathf.FloorToInt(path.Count / 2f);
         
         // With an even count there is no single middle cell, so the world point between cells
         // count/2-1 and count/2 is used; for 4 cells that is between cells 1 and 2.
