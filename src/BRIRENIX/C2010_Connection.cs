@@ -99,18 +99,18 @@ public class C2010_Connection {
     /// the innermost extension cell next to the target.
     /// </summary>
     public Vector3Int GetChangeablePathEnd() {
-        Vector3Int newStart = GetTargetPos();
+        Vector3Int newEnd = GetTargetPos();
         if(PathObj.ExtensionTiles?.Count > 0) {
             List<Vector3Int> path = GetCompletePath();
             for (int i = path.Count-1; i >= 0; i--) {
                 if(!PathObj.ExtensionTiles.Contains(path[i])) {
                     break;
                 }
-                newStart = path[i];
+                newEnd = path[i];
             }
         }
 
-        return newStart;
+        return newEnd;
     }
     
     public Vector3Int GetStartPos() {
