@@ -143,14 +143,14 @@ public class C2010_Connection {
     public Vector3 GetPathCenter() {
         Tilemap map = M2010_TilemapKeeper.GetPositionTilemap();
         List<Vector3Int> path = GetChangeablePath();
-        int startIndex = Mathf.FloorToInt(path.Count / 2f);
+        int halfIndex = Mathf.FloorToInt(path.Count / 2f);
         
         // With an even count there is no single middle cell, so the world point between cells
         // count/2-1 and count/2 is used; for 4 cells that is between cells 1 and 2.
         if (path.Count % 2 != 0) { //odd number
-            return map.CellToWorld(path[startIndex]);
+            return map.CellToWorld(path[halfIndex]);
         }
-        return U1000_TilemapUtilities.GetWorldSpaceCenter(path[startIndex], path[startIndex-1],map);
+        return U1000_TilemapUtilities.GetWorldSpaceCenter(path[halfIndex], path[halfIndex-1],map);
     }
 
     public bool hasPathChanged(C2011_Path _newPath) {
