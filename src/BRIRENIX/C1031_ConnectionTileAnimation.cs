@@ -35,7 +35,7 @@ namespace BRIRENIX
                 copy.Reverse();
             }
 
-            foreach (var path in copy)
+            foreach (var position in copy)
             {
                 // Setting isAnimating to false from outside stops the animation, and the callback
                 // is then never run.
@@ -43,7 +43,7 @@ namespace BRIRENIX
                 {
                     yield break;
                 }
-                _tileSetter.ChangeTile(path, _tile);
+                _tileSetter.ChangeTile(position, _tile);
                 // Each tile changes 0.32 s after the one before, so a path of 10 tiles takes about
                 // 3.2 s.
                 yield return new WaitForSeconds(0.32f);
