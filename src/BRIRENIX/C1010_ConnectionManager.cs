@@ -10,9 +10,6 @@ namespace BRIRENIX {
     /// </summary>
     [RequireComponent(typeof(C1020_ConnectionManagerModel))]
     public class C1010_ConnectionManager : MonoBehaviour {
-        /// <summary>
-        /// Single instance at a time; a later duplicate destroys its whole GameObject.
-        /// </summary>
         public C1020_ConnectionManagerModel model;
         private C1090_ResetConnections resetConnections;
 
@@ -22,6 +19,9 @@ namespace BRIRENIX {
 
         public List<C1010_tileConnectionDefinition> possibleConnections = new List<C1010_tileConnectionDefinition>();
         private Dictionary<string, C1010_tileConnectionDefinition> indexedPossibleConnections = new Dictionary<string, C1010_tileConnectionDefinition>();
+        /// <summary>
+        /// Single instance at a time; a later duplicate destroys its whole GameObject.
+        /// </summary>
         public static C1010_ConnectionManager instance;
 
         private void Awake() {
