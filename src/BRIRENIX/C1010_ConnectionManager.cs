@@ -83,7 +83,7 @@ namespace BRIRENIX {
             if (connectionsToRemove.Any()) {
                 // Uses a snapshot list, since the loop removes entries from currentConnections.
                 for (int i = 0; i < connectionsToRemove.Count; i++) {
-                    var connectionToRemove = (connectionsToRemove[i]);
+                    var connectionToRemove = connectionsToRemove[i];
                     
                     // Correct immutable connections are skipped and keep the tile; correct mutable
                     // ones are torn down before cleanup.
