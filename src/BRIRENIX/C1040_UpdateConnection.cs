@@ -191,7 +191,7 @@ namespace BRIRENIX
         }
         
         /// <summary>
-        /// Removes unused extensions.
+        /// Removes unused connection tiles; extensions stay.
         /// </summary>
         /// <param name="unusedPathTiles">The list of path tiles that were not used.</param>
         private void ClearUnused(List<Vector3Int> unusedPathTiles)
