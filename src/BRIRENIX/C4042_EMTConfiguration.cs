@@ -4,7 +4,7 @@ using UnityEngine;
 namespace BRIRENIX
 {
     /// <summary>
-    /// Configuration for the meter tile; when it finishes it also resends the gateway config over
+    /// Configuration for the EMT tile; when it finishes it also resends the gateway config over
     /// the connection stored with SetGWAConfigConnection.
     /// </summary>
     public class C4042_EMTConfiguration : A_C4040_ATileConfiguration
@@ -65,7 +65,7 @@ namespace BRIRENIX
 
             base.ConfigDone(_connection, _paket);
             E1010_Events.OnConnectionsChanged.Invoke();
-            // Follows the meter config with a gateway config send; the empty callback discards its
+            // Follows the EMT config with a gateway config send; the empty callback discards its
             // result.
             if (gwaConfigConnection != null)
                 GWAConfig.ShowSendConfigTarget(gwaConfigConnection, (a) => { });
