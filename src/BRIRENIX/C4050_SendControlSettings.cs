@@ -3,7 +3,7 @@ using UnityEngine;
 namespace BRIRENIX
 {
     /// <summary>
-    /// Opens the meter-to-gateway link, forwards control settings from the gateway to matching
+    /// Opens the EMT-to-gateway link, forwards control settings from the gateway to matching
     /// control boxes and applies them when each package arrives.
     /// </summary>
     public class C4050_SendControlSettings : MonoBehaviour
@@ -38,7 +38,7 @@ namespace BRIRENIX
 
         public void OpenControlConnection()
         {
-            // Assumes the current meter has a connected gateway; a null result would fail on the
+            // Assumes the current EMT has a connected gateway; a null result would fail on the
             // guid access below.
             smgwInstance = model.currentEmtInstance.GetConnectedSMGW();
 
@@ -151,7 +151,7 @@ namespace BRIRENIX
             MakeConnectionsImmutable(false);
         }
         /// <summary>
-        /// Locks or unlocks the meter-to-gateway link and the links to every PV, charger or All
+        /// Locks or unlocks the EMT-to-gateway link and the links to every PV, charger or All
         /// box, the same set OnControlSignalSendDone can send to.
         /// </summary>
         public void MakeConnectionsImmutable(bool _isImmutable)
