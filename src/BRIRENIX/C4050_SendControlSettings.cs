@@ -86,10 +86,10 @@ namespace BRIRENIX
                 if ((sendPv && (item.controlBoxTile.controlBoxType == ControlBoxType.PV || item.controlBoxTile.controlBoxType == ControlBoxType.All))
                     || (sendCharger && (item.controlBoxTile.controlBoxType == ControlBoxType.Charger || item.controlBoxTile.controlBoxType == ControlBoxType.All)))
                 {
-                    C2010_Connection connectionControlToSWMG = C1010_ConnectionManager.instance.GetConnectionOfTiles(smgwInstance.guid, item.guid);
-                    connectionControlToSWMG.Open(null, smgwInstance, true);
+                    C2010_Connection connectionControlToSMGW = C1010_ConnectionManager.instance.GetConnectionOfTiles(smgwInstance.guid, item.guid);
+                    connectionControlToSMGW.Open(null, smgwInstance, true);
 
-                    C3050_DataPackageSender.instance.CreateAndSendPackage(connectionControlToSWMG, ControlSignalPackage, OnSendToControlBoxDone, smgwInstance);
+                    C3050_DataPackageSender.instance.CreateAndSendPackage(connectionControlToSMGW, ControlSignalPackage, OnSendToControlBoxDone, smgwInstance);
                 }
             }
         }
