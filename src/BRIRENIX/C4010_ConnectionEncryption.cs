@@ -25,7 +25,7 @@ namespace BRIRENIX
 
         public C1020_ConnectionManagerModel model;
 
-        private C4020_UnidirectionalConnectionEncryption encryption;
+        private C4020_UnidirectionalConnectionEncryption unidirectionalEncryption;
         private C4030_TLSConnectionEncryption tlsEncryption;
 
         private C4041_GWAConfiguration GWAConfiguration;
@@ -73,7 +73,7 @@ namespace BRIRENIX
 
             // Helpers are built in Awake from inspector fields, so those must be assigned before
             // the scene starts.
-            encryption = new C4020_UnidirectionalConnectionEncryption(startPairingDialogPrefab, startEncryptDialogPrefab, donePairingDialogPrefab, dataPaketPrefab);
+            unidirectionalEncryption = new C4020_UnidirectionalConnectionEncryption(startPairingDialogPrefab, startEncryptDialogPrefab, donePairingDialogPrefab, dataPaketPrefab);
             tlsEncryption = new C4030_TLSConnectionEncryption(model, startTLSPopUp, sendHelloPopUp, receivedHelloPopUp, checkCertPopUp, generateMasterPopUp, TLSCompletePopUp,
                                                                 helloPaketPrefab, certPaketPrefab, keySharePaketPrefab, donePaketPrefab);
 
@@ -167,7 +167,7 @@ namespace BRIRENIX
 
             if (currentConnection != null)
             {
-                encryption.EncryptConnection(currentConnection, OnConnectionEncrypted);
+                unidirectionalEncryption.EncryptConnection(currentConnection, OnConnectionEncrypted);
                 currentConnection = null;
             }
 
