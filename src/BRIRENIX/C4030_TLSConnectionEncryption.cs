@@ -176,8 +176,7 @@ namespace BRIRENIX
 
         private void LineDrawingDone(C2010_Connection _connection)
         {
-            var _pathCenter = _connection.GetPathCenter();
-            E1010_Events.OnNewCommunicationChannel.Invoke(_pathCenter, true);
+            E1010_Events.OnNewCommunicationChannel.Invoke(_connection.GetPathCenter(), true);
         }
 
         private void SendKeyExchangeAndDoneFromStart()
