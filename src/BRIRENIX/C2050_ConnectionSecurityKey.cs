@@ -26,8 +26,7 @@ public class C2050_ConnectionSecurityKey : MonoBehaviour {
     /// True plays the unlock clip, false the lock clip.
     /// </summary>
     public void PlayKeyAnimation(bool _playUnlock) {
-        string playAnimation = _playUnlock ? "anim_Unlock" : "anim_Lock";
-        anim_keyAnimator.Play(playAnimation);
+        anim_keyAnimator.Play(_playUnlock ? "anim_Unlock" : "anim_Lock");
     }
 
     public void StopKeyAnimation() {
