@@ -98,8 +98,7 @@ public class C3010_DataPackageDispatcher : MonoBehaviour {
     /// </summary>
     private void SendDelayed() {
         while (delayedPackages.Count > 0) {
-            C2010_Connection connection = delayedPackages.Dequeue();
-            SendDispatch(connection);
+            SendDispatch(delayedPackages.Dequeue());
         }
     }
     
