@@ -66,7 +66,6 @@ namespace BRIRENIX
                     Destroy(renderer.gameObject);
                 }
             }
-            renderersList.Clear();
             renderers.Clear();
             // Pooled renderers are inactive objects; they are destroyed as well.
             foreach (var pooled in usableRenderers)
