@@ -27,12 +27,12 @@ namespace BRIRENIX
             }
 
             // wait
+            // The 0.45 s is always added, so even a zero wait delays departure slightly.
             yield return new WaitForSeconds(_waitBeforeStart + 0.45f);
 
             //vars
             List<Vector3Int> animationPath = new List<Vector3Int>();
             animationPath.AddRange(package.connection.GetCompletePath());
-            // The 0.45 s is always added, so even a zero wait delays departure slightly.
             Vector3 StartPoint;
 
             if (_reversed)
