@@ -91,8 +91,8 @@ namespace BRIRENIX
             foreach (var connectionTile in completedConnectionTiles)
             {
                 // SearchPaths returns false with null lists when no object tilemap exists.
-                if (search.SearchPaths(connectionTile, out var _paths, out var unusedTiles))
-                    paths.AddRange(_paths);
+                if (search.SearchPaths(connectionTile, out var foundPaths, out var unusedTiles))
+                    paths.AddRange(foundPaths);
             }
 
             Debug.Log("found " + paths.Count + " Pre-Existing Paths");
