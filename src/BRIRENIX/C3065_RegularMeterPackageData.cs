@@ -28,7 +28,7 @@ namespace BRIRENIX
         /// </summary>
         public static C3065_RegularMeterPackageData Create(C3064_MeterReadingData _reading, bool _isMonthlyBilling, bool _isDayNightTariff)
         {
-            MeterReading _usage = _reading.meterTileInstance.GetCurrentMeterUsage();
+            MeterReading usage = _reading.meterTileInstance.GetCurrentMeterUsage();
 
             return new C3065_RegularMeterPackageData()
             {
@@ -38,9 +38,9 @@ namespace BRIRENIX
                 creationTime = _reading.creationTime,
                 meterUsage = new MeterUsage()
                 {
-                    TotalMeterUsage = _usage.TotalMeterReading,
-                    MainTarifMeterUsage = _usage.MainTarifMeterReading,
-                    SideTarifMeterUsage = _usage.SideTarifMeterReading
+                    TotalMeterUsage = usage.TotalMeterReading,
+                    MainTarifMeterUsage = usage.MainTarifMeterReading,
+                    SideTarifMeterUsage = usage.SideTarifMeterReading
                 },
                 isMonthlyBilling = _isMonthlyBilling,
                 isDayNightTariff = _isDayNightTariff,
