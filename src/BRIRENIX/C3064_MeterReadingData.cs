@@ -31,7 +31,7 @@ namespace BRIRENIX
         /// </summary>
         public static C3064_MeterReadingData CreateEmpty(Vector3Int _pos, T2021_MeterTileInstance _meterTileInstance, DateTime _creationTime)
         {
-            MeterReading _meterReading = new MeterReading()
+            MeterReading emptyReading = new MeterReading()
             {
                 TotalMeterReading = 0d,
                 MainTarifMeterReading = 0d,
@@ -41,7 +41,7 @@ namespace BRIRENIX
             return new C3064_MeterReadingData()
             {
                 MeterPosition = _pos,
-                meterReading = _meterReading,
+                meterReading = emptyReading,
                 meterTileInstance = _meterTileInstance,
                 creationTime = _creationTime,
             };
