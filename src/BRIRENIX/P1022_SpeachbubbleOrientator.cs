@@ -53,7 +53,7 @@ namespace BRIRENIX {
         void OnEnable(){
             if (CurrentSpeach == null)
             {
-                Transitioncend();
+                OrientateToFreeSpeach();
             }
 
             // Registered after placement so this bubble does not count as blocking its own test,
@@ -119,7 +119,7 @@ namespace BRIRENIX {
         /// Tries variants in the order 5, 1, 7, 3, 6, 2, 8, 4; if all are blocked, 4 is kept even
         /// though it overlaps.
         /// </summary>
-        private void Transitioncend()
+        private void OrientateToFreeSpeach()
         {
             Orientate(Speach5);
             if (Taken(CurrentSpeach))
