@@ -159,8 +159,8 @@ namespace BRIRENIX {
         private bool Taken(RectTransform RaycastBlock){
 
             // check canvas obstacles
-            var hasCanvasObstacles = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(RaycastBlock)));
-            var speachTaken = hasCanvasObstacles || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(RaycastBlock)));
+            var overlapsCanvasObstacle = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(RaycastBlock)));
+            var speachTaken = overlapsCanvasObstacle || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(RaycastBlock)));
             return speachTaken;
         }
 
