@@ -160,8 +160,7 @@ namespace BRIRENIX {
 
             // check canvas obstacles
             var overlapsCanvasObstacle = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(RaycastBlock)));
-            var speachTaken = overlapsCanvasObstacle || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(RaycastBlock)));
-            return speachTaken;
+            return overlapsCanvasObstacle || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(RaycastBlock)));
         }
 
         /// <summary>
