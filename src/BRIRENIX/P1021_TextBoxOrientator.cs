@@ -181,9 +181,9 @@ namespace BRIRENIX {
 		}
 
 		private void CheckOverlap() {
-			P1021_Orientation lastBounds = currentOrientation;
+			P1021_Orientation lastOrientation = currentOrientation;
 			P1021_Orientation currentOrient = FindPosition();
-			if (lastBounds != currentOrientation) {
+			if (lastOrientation != currentOrientation) {
 				if (appearAnim != null)
 					appearAnim.PlayAppearAnimation(currentOrient);
 			}
