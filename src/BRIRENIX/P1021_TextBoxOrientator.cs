@@ -249,17 +249,17 @@ namespace BRIRENIX {
 		/// </summary>
 		private bool IsOverlapping(RectTransform _bounds) {
 			GetWorldCorners(_bounds);
-			Rect canvasRect;
-			Rect viewportRect;
+			Rect obstacleRect;
+			Rect boundsRect;
 
 			bool isInCanvasRects = false;
 			foreach (RectTransform canvasObstacle in P1020_Obstacles.instance.CanvasObstacles) {
 				if (canvasObstacle == _bounds)
 					continue;
-				canvasRect = GetScreenRectFromCanvas(canvasObstacle);
-				viewportRect = GetScreenRectFromGameWorld(_bounds);
+				obstacleRect = GetScreenRectFromCanvas(canvasObstacle);
+				boundsRect = GetScreenRectFromGameWorld(_bounds);
 
-				if (canvasRect.Overlaps(viewportRect)) {
+				if (obstacleRect.Overlaps(boundsRect)) {
 					isInCanvasRects = true;
 					break;
 				}
@@ -269,9 +269,9 @@ namespace BRIRENIX {
 			foreach (RectTransform gameWorldObstacle in P1020_Obstacles.instance.GameWorldObstacles) {
 				if (gameWorldObstacle == _bounds)
 					continue;
-				canvasRect = GetWorldRect(gameWorldObstacle);
-				viewportRect = GetWorldRect(_bounds);
-				if (canvasRect.Overlaps(viewportRect)) {
+				obstacleRect = GetWorldRect(gameWorldObstacle);
+				boundsRect = GetWorldRect(_bounds);
+				if (obstacleRect.Overlaps(boundsRect)) {
 					isInGameWorldRects = true;
 					break;
 				}
