@@ -276,12 +276,7 @@ namespace BRIRENIX {
 					break;
 				}
 			}
-			switch (isInCanvasRects || isInGameWorldRects) {
-				case true:
-					return true;
-				default:
-					return false;
-			}
+			return isInCanvasRects || isInGameWorldRects;
 		}
 		private static Rect GetWorldRect(RectTransform rectTransform) {
 			Vector3[] worldSpaceCorners = GetWorldCorners(rectTransform);
