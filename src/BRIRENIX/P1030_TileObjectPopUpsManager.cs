@@ -89,19 +89,19 @@ namespace BRIRENIX {
                 // through events and never create a cell pop-up.
                 if (tileInstance.tile.GetType() == typeof(T1023_EMTTile))
                 {
-                    var emtSTage = tileInstance as T20231_EMTStage1to5TileInstance;
-                    if (emtSTage != null)
+                    var emtInstance = tileInstance as T20231_EMTStage1to5TileInstance;
+                    if (emtInstance != null)
                     {
-                        E1010_Events.OnEMTOpen.Invoke(emtSTage);
+                        E1010_Events.OnEMTOpen.Invoke(emtInstance);
                     }
                     return;
                 }
                 if (tileInstance.tile.GetType() == typeof(T10232_EMTStage6Tile))
                 {
-                    var emtSTage = tileInstance as T20232_EMTStage6TileInstance;
-                    if (emtSTage != null)
+                    var emtInstance = tileInstance as T20232_EMTStage6TileInstance;
+                    if (emtInstance != null)
                     {
-                        E1010_Events.OnEMTStage6Open.Invoke(emtSTage);
+                        E1010_Events.OnEMTStage6Open.Invoke(emtInstance);
                     }
                     return;
                 }
