@@ -107,10 +107,10 @@ namespace BRIRENIX {
                 }
                 if (tileInstance.tile.GetType() == typeof(T1025_GWATile))
                 {
-                    var GwaStage = tileInstance as T2025_GWATileInstance;
-                    if (GwaStage != null)
+                    var gwaInstance = tileInstance as T2025_GWATileInstance;
+                    if (gwaInstance != null)
                     {
-                        E1010_Events.OnGWAOpen.Invoke(GwaStage);
+                        E1010_Events.OnGWAOpen.Invoke(gwaInstance);
                     }
                     return;
                 }
