@@ -143,9 +143,9 @@ namespace BRIRENIX {
         {
             if (PopUps.ContainsKey(_position))
             {
-                var x = PopUps[_position];
+                var popUp = PopUps[_position];
                 PopUps.Remove(_position);
-                Destroy(x);       
+                Destroy(popUp);       
             }
         }
 
