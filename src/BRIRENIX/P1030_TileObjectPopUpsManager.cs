@@ -85,8 +85,8 @@ namespace BRIRENIX {
                 // Inactive objects open nothing at all.
                 if (!tileInstance.isActive) {return;}
                 
-                // Energy meter, gateway-admin and end-consumer tiles open their own windows
-                // through events and never create a cell pop-up.
+                // EMT (market participant), gateway-admin and end-consumer tiles open their own
+                // windows through events and never create a cell pop-up.
                 if (tileInstance.tile.GetType() == typeof(T1023_EMTTile))
                 {
                     var emtInstance = tileInstance as T20231_EMTStage1to5TileInstance;
