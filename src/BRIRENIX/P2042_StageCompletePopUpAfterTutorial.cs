@@ -10,7 +10,7 @@ namespace BRIRENIX {
         public List<TUT1020_TutorialPopUpOpener> tutorialPopUpOpeners = new List<TUT1020_TutorialPopUpOpener>();
         
         private bool showWinPopUp;
-        private bool hasLoadedNextStage;
+        private bool hasShownWinPopUp;
 
         protected override void OnEnable()
         {
@@ -62,9 +62,9 @@ namespace BRIRENIX {
 
             // The flag keeps the pop-up from being shown and its listeners added twice; an empty
             // list shows it at once.
-            if (allShown == true && hasLoadedNextStage == false)
+            if (allShown == true && hasShownWinPopUp == false)
             {
-                hasLoadedNextStage = true;
+                hasShownWinPopUp = true;
                 // Open windows are closed, not hidden, so none need to come back later.
                 E1010_Events.CloseAllWindows.Invoke();
                 
