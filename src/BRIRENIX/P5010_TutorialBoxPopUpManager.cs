@@ -51,8 +51,7 @@ namespace BRIRENIX
             if (_popUp.onlyShowOnce && _popUp.hasShownPopUp)
                 return;
 
-            var popup = CreatePopUp(_popUp);
-            lastPopUp = popup;
+            lastPopUp = CreatePopUp(_popUp);
             _popUp.hasShownPopUp = true;
 
             base.InitPopUp(_popUp);
