@@ -72,9 +72,9 @@ namespace BRIRENIX
             var prefab = _popUp.GetPrefab();
             if (prefab == null)
                 prefab = popUpPrefab;
-            var tileObject = Instantiate(prefab, worldPosition, Quaternion.identity, parent);
+            var popUpInstance = Instantiate(prefab, worldPosition, Quaternion.identity, parent);
             var popUpManager =
-                tileObject
+                popUpInstance
                 .GetComponent<P5030_TutorialBoxPopUpComponent>();
             if (popUpManager != null)
             {
@@ -83,7 +83,7 @@ namespace BRIRENIX
 
             // The instance is stored even when the prefab has no pop-up component; null is then
             // returned.
-            _popUp.SetInstance(tileObject);
+            _popUp.SetInstance(popUpInstance);
 
             return popUpManager;
         }
