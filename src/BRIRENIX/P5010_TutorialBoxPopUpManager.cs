@@ -73,19 +73,19 @@ namespace BRIRENIX
             if (prefab == null)
                 prefab = popUpPrefab;
             var popUpInstance = Instantiate(prefab, worldPosition, Quaternion.identity, parent);
-            var popUpManager =
+            var popUpComponent =
                 popUpInstance
                 .GetComponent<P5030_TutorialBoxPopUpComponent>();
-            if (popUpManager != null)
+            if (popUpComponent != null)
             {
-                popUpManager.FillPopUp(_popUp);
+                popUpComponent.FillPopUp(_popUp);
             }
 
             // The instance is stored even when the prefab has no pop-up component; null is then
             // returned.
             _popUp.SetInstance(popUpInstance);
 
-            return popUpManager;
+            return popUpComponent;
         }
 
         protected override void HidePopUp(P5020_TutorialBoxPopUp _popUp)
