@@ -171,7 +171,7 @@ namespace BRIRENIX
         /// The two leading flags and the charger values are not used here. Any send in stage 4
         /// awards once, whatever changed.
         /// </summary>
-        private void OnSendControlSettingsDone(bool arg1, bool arg2, bool _pvIsOn, int _chargerValue, int _chargerMax)
+        private void OnSendControlSettingsDone(bool _pvChanged, bool _chargerChanged, bool _pvIsOn, int _chargerValue, int _chargerMax)
         {
             if (ST4100_StageManager.GetCurrentStage().stageNumber != 4 || sendControlSettingsAwarded)
                 return;
