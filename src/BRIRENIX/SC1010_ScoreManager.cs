@@ -238,8 +238,7 @@ namespace BRIRENIX
         private void SendPoint(Action _callback, Vector2 _startPosition, Vector3 _targetPosition, GameObject _prefab, Color _color)
         {
             GameObject newPoint = Instantiate(_prefab, ParentCanvas);
-            Color _pointColor = _color;
-            newPoint.GetComponent<SC1021_Point>().onStart(_callback, _startPosition, animationDuration, _targetPosition, _pointColor);
+            newPoint.GetComponent<SC1021_Point>().onStart(_callback, _startPosition, animationDuration, _targetPosition, _color);
         }
 
 
