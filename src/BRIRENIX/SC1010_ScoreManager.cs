@@ -201,10 +201,10 @@ namespace BRIRENIX
         /// </summary>
         public void SetPointCanvasSpace(Vector3 _startPosition, bool _isCorrect, bool _isClimatePoint = false)
         {
-            var canvasPosition = RectTransformUtility.WorldToScreenPoint(null , _startPosition);
-            Vector3 _startPositionScreenPoint = canvas.transform.InverseTransformPoint(canvasPosition);
+            var screenPosition = RectTransformUtility.WorldToScreenPoint(null , _startPosition);
+            Vector3 _startPositionOnCanvas = canvas.transform.InverseTransformPoint(screenPosition);
 
-            SetPoint(_startPositionScreenPoint, _isCorrect, _isClimatePoint);
+            SetPoint(_startPositionOnCanvas, _isCorrect, _isClimatePoint);
         }
 
         /// <summary>
