@@ -23,7 +23,7 @@ namespace BRIRENIX
         public GameObject ConnectionPointPrefab;
         public SC1010_Score Score;
         public Transform ParentCanvas; // Parent canvas object
-        public CanvasScaler scaler; // Parent canvas object
+        public CanvasScaler scaler; // Its reference resolution places points started in world space
 
         [SerializeField]
         public Color correctColor = new Color(115 / 255.0f, 155 / 255.0f, 57 / 255.0f);
