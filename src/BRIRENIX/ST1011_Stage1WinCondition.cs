@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace BRIRENIX
 {
-    // Class question: Stage 1 win condition. This class is derived from the ST1010_MissionWinCondition class and is
+    // Stage 1 win condition. This class is derived from the ST1010_MissionWinCondition class and is
     // responsible for checking the win condition for stage 1 of the game. It contains functionality to start
     // when all missions done on stage 1 are completed.
     public class ST1011_Stage1WinCondition : ST1010_MissionWinCondition
