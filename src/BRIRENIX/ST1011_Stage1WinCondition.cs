@@ -37,17 +37,17 @@ namespace BRIRENIX
         /// </summary>
         private void CheckState()
         {
-            var containsHiddenPopup = true;
+            var allPopUpsHidden = true;
 
             foreach (var tutorialPopUpOpener in tutorialPopUpOpeners)
             {
                 if (!tutorialPopUpOpener.TutorialMapPopUp.hasHiddenPopUp)
                 {
-                    containsHiddenPopup = false;
+                    allPopUpsHidden = false;
                 }
             }
 
-            if (containsHiddenPopup && stageDone)
+            if (allPopUpsHidden && stageDone)
             {
                 base.OnStageDone();
             }
