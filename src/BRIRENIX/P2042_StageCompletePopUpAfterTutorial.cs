@@ -51,18 +51,18 @@ namespace BRIRENIX {
                 return;
             }
             
-            var allShown = true;
+            var allPopUpsHidden = true;
             foreach(var tutorialPopUpOpener in tutorialPopUpOpeners)
             {
                 if (tutorialPopUpOpener.TutorialMapPopUp.hasHiddenPopUp == false)
                 {
-                    allShown = false;
+                    allPopUpsHidden = false;
                 }
             }
 
             // The flag keeps the pop-up from being shown and its listeners added twice; an empty
             // list shows it at once.
-            if (allShown == true && hasShownWinPopUp == false)
+            if (allPopUpsHidden == true && hasShownWinPopUp == false)
             {
                 hasShownWinPopUp = true;
                 // Open windows are closed, not hidden, so none need to come back later.
