@@ -7,19 +7,19 @@ namespace BRIRENIX
         protected override void OnEnable()
         {
             base.OnEnable();
-            E1010_Events.Stage2Done.Register(Stage3AllPopUpsDone);
+            E1010_Events.Stage2Done.Register(OnStage2Done);
         }
         protected override void OnDisable()
         {
             base.OnDisable();
-            E1010_Events.Stage2Done.Unregister(Stage3AllPopUpsDone);
+            E1010_Events.Stage2Done.Unregister(OnStage2Done);
         }
 
         /// <summary>
         /// Re-checks the missions when the Stage2Done event fires, not only when the mission log
         /// updates.
         /// </summary>
-        private void Stage3AllPopUpsDone()
+        private void OnStage2Done()
         {
             CheckWinState();
         }
