@@ -49,7 +49,7 @@ namespace BRIRENIX
         {
             CultureInfo culture = SyvadexI18n.instance.currentLanguage.GetAsCultureInfo();
             // Formats at most one decimal using the current language's separator.
-            return  defaultReading.ToString("0.#", culture); ;
+            return  defaultReading.ToString("0.#", culture);
         }
     }
 }
