@@ -17,10 +17,10 @@ namespace BRIRENIX {
 			if (!gameObject.activeInHierarchy)
 				return;
 			StopAllCoroutines();
-			StartCoroutine(WaitForNextFrame(_orientation));
+			StartCoroutine(WaitAndAnimate(_orientation));
 		}
 
-		private IEnumerator WaitForNextFrame(P1021_Orientation _orientation) {
+		private IEnumerator WaitAndAnimate(P1021_Orientation _orientation) {
 			// Hidden first, then two frames pass so the rect size is final before the pivot is
 			// changed.
 			toFade.alpha = 0;
