@@ -80,7 +80,7 @@ namespace BRIRENIX
             // Objects shared between stages are not turned off here, so they never flicker off and
             // back on when the stage changes.
             foreach (GameObject parent in stages.Where(stage => stage != _newStage)
-                                                .SelectMany(l => l.StageSpecfificObjects))
+                                                .SelectMany(stage => stage.StageSpecfificObjects))
             {
                 if (!_newStage.StageSpecfificObjects.Contains(parent))
                 {
