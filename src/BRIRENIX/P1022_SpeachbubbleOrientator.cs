@@ -156,11 +156,11 @@ namespace BRIRENIX {
         /// Canvas obstacles are compared in screen space; game-world obstacles are compared by
         /// world corners.
         /// </summary>
-        private bool Taken(RectTransform RaycastBlock){
+        private bool Taken(RectTransform speach){
 
             // check canvas obstacles
-            var overlapsCanvasObstacle = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(RaycastBlock)));
-            return overlapsCanvasObstacle || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(RaycastBlock)));
+            var overlapsCanvasObstacle = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(speach)));
+            return overlapsCanvasObstacle || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(speach)));
         }
 
         /// <summary>
