@@ -53,7 +53,7 @@ namespace BRIRENIX {
         void OnEnable(){
             if (CurrentSpeach == null)
             {
-                Transitioncend();
+                OrientateToFreeSpeach();
             }
 
             // Registered after placement so this bubble does not count as blocking its own test,
@@ -119,7 +119,7 @@ namespace BRIRENIX {
         /// Tries variants in the order 5, 1, 7, 3, 6, 2, 8, 4; if all are blocked, 4 is kept even
         /// though it overlaps.
         /// </summary>
-        private void Transitioncend()
+        private void OrientateToFreeSpeach()
         {
             Orientate(Speach5);
             if (Taken(CurrentSpeach))
@@ -156,12 +156,11 @@ namespace BRIRENIX {
         /// Canvas obstacles are compared in screen space; game-world obstacles are compared by
         /// world corners.
         /// </summary>
-        private bool Taken(RectTransform RaycastBlock){
+        private bool Taken(RectTransform speach){
 
             // check canvas obstacles
-            var hasCanvasObstacles = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(RaycastBlock)));
-            var speachTaken = hasCanvasObstacles || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(RaycastBlock)));
-            return speachTaken;
+            var overlapsCanvasObstacle = P1020_Obstacles.instance.CanvasObstacles.Any(canvasObstacle => GetScreenRectFromCanvas(canvasObstacle).Overlaps(GetScreenRectFromGameWorld(speach)));
+            return overlapsCanvasObstacle || P1020_Obstacles.instance.GameWorldObstacles.Any(gameWorldObstacle => GetWorldRect(gameWorldObstacle).Overlaps(GetWorldRect(speach)));
         }
 
         /// <summary>

@@ -85,32 +85,32 @@ namespace BRIRENIX {
                 // Inactive objects open nothing at all.
                 if (!tileInstance.isActive) {return;}
                 
-                // Energy meter, gateway-admin and end-consumer tiles open their own windows
-                // through events and never create a cell pop-up.
+                // EMT (market participant), gateway-admin and end-consumer tiles open their own
+                // windows through events and never create a cell pop-up.
                 if (tileInstance.tile.GetType() == typeof(T1023_EMTTile))
                 {
-                    var emtSTage = tileInstance as T20231_EMTStage1to5TileInstance;
-                    if (emtSTage != null)
+                    var emtInstance = tileInstance as T20231_EMTStage1to5TileInstance;
+                    if (emtInstance != null)
                     {
-                        E1010_Events.OnEMTOpen.Invoke(emtSTage);
+                        E1010_Events.OnEMTOpen.Invoke(emtInstance);
                     }
                     return;
                 }
                 if (tileInstance.tile.GetType() == typeof(T10232_EMTStage6Tile))
                 {
-                    var emtSTage = tileInstance as T20232_EMTStage6TileInstance;
-                    if (emtSTage != null)
+                    var emtInstance = tileInstance as T20232_EMTStage6TileInstance;
+                    if (emtInstance != null)
                     {
-                        E1010_Events.OnEMTStage6Open.Invoke(emtSTage);
+                        E1010_Events.OnEMTStage6Open.Invoke(emtInstance);
                     }
                     return;
                 }
                 if (tileInstance.tile.GetType() == typeof(T1025_GWATile))
                 {
-                    var GwaStage = tileInstance as T2025_GWATileInstance;
-                    if (GwaStage != null)
+                    var gwaInstance = tileInstance as T2025_GWATileInstance;
+                    if (gwaInstance != null)
                     {
-                        E1010_Events.OnGWAOpen.Invoke(GwaStage);
+                        E1010_Events.OnGWAOpen.Invoke(gwaInstance);
                     }
                     return;
                 }
@@ -143,9 +143,9 @@ namespace BRIRENIX {
         {
             if (PopUps.ContainsKey(_position))
             {
-                var x = PopUps[_position];
+                var popUp = PopUps[_position];
                 PopUps.Remove(_position);
-                Destroy(x);       
+                Destroy(popUp);       
             }
         }
 

@@ -51,8 +51,7 @@ namespace BRIRENIX
             if (_popUp.onlyShowOnce && _popUp.hasShownPopUp)
                 return;
 
-            var popup = CreatePopUp(_popUp);
-            lastPopUp = popup;
+            lastPopUp = CreatePopUp(_popUp);
             _popUp.hasShownPopUp = true;
 
             base.InitPopUp(_popUp);
@@ -73,20 +72,20 @@ namespace BRIRENIX
             var prefab = _popUp.GetPrefab();
             if (prefab == null)
                 prefab = popUpPrefab;
-            var tileObject = Instantiate(prefab, worldPosition, Quaternion.identity, parent);
-            var popUpManager =
-                tileObject
+            var popUpInstance = Instantiate(prefab, worldPosition, Quaternion.identity, parent);
+            var popUpComponent =
+                popUpInstance
                 .GetComponent<P5030_TutorialBoxPopUpComponent>();
-            if (popUpManager != null)
+            if (popUpComponent != null)
             {
-                popUpManager.FillPopUp(_popUp);
+                popUpComponent.FillPopUp(_popUp);
             }
 
             // The instance is stored even when the prefab has no pop-up component; null is then
             // returned.
-            _popUp.SetInstance(tileObject);
+            _popUp.SetInstance(popUpInstance);
 
-            return popUpManager;
+            return popUpComponent;
         }
 
         protected override void HidePopUp(P5020_TutorialBoxPopUp _popUp)

@@ -23,7 +23,7 @@ namespace BRIRENIX
         public GameObject ConnectionPointPrefab;
         public SC1010_Score Score;
         public Transform ParentCanvas; // Parent canvas object
-        public CanvasScaler scaler; // Parent canvas object
+        public CanvasScaler scaler; // Its reference resolution places points started in world space
 
         [SerializeField]
         public Color correctColor = new Color(115 / 255.0f, 155 / 255.0f, 57 / 255.0f);
@@ -171,7 +171,7 @@ namespace BRIRENIX
         /// The two leading flags and the charger values are not used here. Any send in stage 4
         /// awards once, whatever changed.
         /// </summary>
-        private void OnSendControlSettingsDone(bool arg1, bool arg2, bool _pvIsOn, int _chargerValue, int _chargerMax)
+        private void OnSendControlSettingsDone(bool _pvChanged, bool _chargerChanged, bool _pvIsOn, int _chargerValue, int _chargerMax)
         {
             if (ST4100_StageManager.GetCurrentStage().stageNumber != 4 || sendControlSettingsAwarded)
                 return;
@@ -201,10 +201,10 @@ namespace BRIRENIX
         /// </summary>
         public void SetPointCanvasSpace(Vector3 _startPosition, bool _isCorrect, bool _isClimatePoint = false)
         {
-            var canvasPosition = RectTransformUtility.WorldToScreenPoint(null , _startPosition);
-            Vector3 _startPositionScreenPoint = canvas.transform.InverseTransformPoint(canvasPosition);
+            var screenPosition = RectTransformUtility.WorldToScreenPoint(null , _startPosition);
+            Vector3 _startPositionOnCanvas = canvas.transform.InverseTransformPoint(screenPosition);
 
-            SetPoint(_startPositionScreenPoint, _isCorrect, _isClimatePoint);
+            SetPoint(_startPositionOnCanvas, _isCorrect, _isClimatePoint);
         }
 
         /// <summary>
@@ -238,8 +238,7 @@ namespace BRIRENIX
         private void SendPoint(Action _callback, Vector2 _startPosition, Vector3 _targetPosition, GameObject _prefab, Color _color)
         {
             GameObject newPoint = Instantiate(_prefab, ParentCanvas);
-            Color _pointColor = _color;
-            newPoint.GetComponent<SC1021_Point>().onStart(_callback, _startPosition, animationDuration, _targetPosition, _pointColor);
+            newPoint.GetComponent<SC1021_Point>().onStart(_callback, _startPosition, animationDuration, _targetPosition, _color);
         }
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace BRIRENIX
 {
-    // Class question: Stage 1 win condition. This class is derived from the ST1010_MissionWinCondition class and is
+    // Stage 1 win condition. This class is derived from the ST1010_MissionWinCondition class and is
     // responsible for checking the win condition for stage 1 of the game. It contains functionality to start
     // when all missions done on stage 1 are completed.
     public class ST1011_Stage1WinCondition : ST1010_MissionWinCondition
@@ -37,17 +37,17 @@ namespace BRIRENIX
         /// </summary>
         private void CheckState()
         {
-            var containsHiddenPopup = true;
+            var allPopUpsHidden = true;
 
             foreach (var tutorialPopUpOpener in tutorialPopUpOpeners)
             {
                 if (!tutorialPopUpOpener.TutorialMapPopUp.hasHiddenPopUp)
                 {
-                    containsHiddenPopup = false;
+                    allPopUpsHidden = false;
                 }
             }
 
-            if (containsHiddenPopup && stageDone)
+            if (allPopUpsHidden && stageDone)
             {
                 base.OnStageDone();
             }
