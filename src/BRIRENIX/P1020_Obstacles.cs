@@ -27,7 +27,7 @@ namespace BRIRENIX {
 				instance = this;
 				return;
 			}
-			Debug.LogWarning("There are multiple instances of P1021_TextBoxObstacles in the Scene, this might lead to issues with text boxes.");
+			Debug.LogWarning("There are multiple instances of P1020_Obstacles in the Scene, this might lead to issues with text boxes.");
 		}
 
 		/// <summary>
