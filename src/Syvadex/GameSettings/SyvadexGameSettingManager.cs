@@ -52,7 +52,7 @@ namespace Syvadex.GameSettings
             }
             else
             {
-                Debug.LogWarning("There are multiple instances of SyvadexGameSettingContainer in the Scene.");
+                Debug.LogWarning("There are multiple instances of SyvadexGameSettingManager in the Scene.");
             }
             
             // Duplicates still initialize, each loading its own copy from the same file.
